@@ -64,7 +64,40 @@ public class DBXWriter_LevelInGame
         m_binW.Dispose();
     }
 
+    // Les tailles, la liste des types de cubes distincts, puis pour chaque case l'indice de son type.
     public void Write(CubeInfo[,,] blockMatrix)
     {
+        System.Collections.Generic.List<CubeInfo> types = new System.Collections.Generic.List<CubeInfo>();
+        short[,,] idxTypes = new short[blockMatrix.GetLength(0), blockMatrix.GetLength(1), blockMatrix.GetLength(2)];
+
+        for (int x = 0; x < blockMatrix.GetLength(0); x++)
+            for (int y = 0; y < blockMatrix.GetLength(1); y++)
+                for (int z = 0; z < blockMatrix.GetLength(2); z++)
+                {
+                    int idx = types.IndexOf(blockMatrix[x, y, z]);
+                    if (idx == -1)
+                    {
+                        idx = types.Count;
+                        types.Add(blockMatrix[x, y, z]);
+                    }
+                    idxTypes[x, y, z] = (short)idx;
+                }
+
+        m_binW.Write(blockMatrix.GetLength(0));
+        m_binW.Write(blockMatrix.GetLength(1));
+        m_binW.Write(blockMatrix.GetLength(2));
+        m_binW.Write(types.Count);
+
+        foreach (CubeInfo type in types)
+        {
+            m_binW.Write(type.frontCID);
+            m_binW.Write(type.leftCID);
+            m_binW.Write(type.topCID);
+            m_binW.Write(type.rightCID);
+            m_binW.Write(type.bottomCID);
+        }
+
+        foreach (short idx in idxTypes)
+            m_binW.Write(idx);
     }
 }

@@ -105,7 +105,7 @@ public class GameLevel
         m_hero = hero;
 
 
-        if (m_hero.HeroType == HeroManager.HERO_BIRD)
+        if (m_hero.HeroType == HeroManager.HEROTYPE_BIRD)
         {
             XNAGame.GameInst.AudioManager.PlayMusicBird();
         }
@@ -143,7 +143,7 @@ public class GameLevel
 
 
         DBXReader_LevelInGame levelInGameData = new DBXReader_LevelInGame(
-            XNAGame.GameInst.Content.RootDirectory + "\\LevelData\\", "Level_" + m_levelNum.ToString() + "InGame.dbx");
+            System.IO.Path.Combine(System.AppContext.BaseDirectory, XNAGame.GameInst.Content.RootDirectory, "LevelData") + System.IO.Path.DirectorySeparatorChar, "Level_" + m_levelNum.ToString() + "InGame.dbx");
 
         m_blockMatrix1 = new BlockMatrix(levelInGameData.blockMatrix, false, 0, 5);
         m_blockMatrix2 = new BlockMatrix(levelInGameData.blockMatrix, false, 0, 6);
@@ -449,7 +449,7 @@ public class GameLevel
         }
          
         
-        if (frameNum == 1 && m_hero.HeroType == HeroManager.HERO_BIRD && m_firstTime)
+        if (frameNum == 1 && m_hero.HeroType == HeroManager.HEROTYPE_BIRD && m_firstTime)
         {
             PlayerIndex player;
             if (input.IsNewButtonPress(Buttons.A, controllingPlayer, out player))

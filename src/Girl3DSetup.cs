@@ -1,8 +1,6 @@
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Tools.Matrix3D;
-using GameProcExtension;
 
 
 public class Girl3DSetup
@@ -109,6 +107,23 @@ public class Girl3DSetup
        textureBasGauche, 200, 750, 1, 1);
 
         OptimizedCube32.SETUP[4] = setup;
+    }
+
+    // Indice de face de calculerIDX ; AIR est l'indice du SETUP de OptimizedCube32 pour la fille 3D.
+    public enum SketchX_IDX
+    {
+        SKETCH_FRONT = 0,
+        SKETCH_BOTTOM = 1,
+        SKETCH_RIGHT = 2,
+        SKETCH_TOP = 3,
+        SKETCH_LEFT = 4,
+        SKETCH_AIR = OptimizedCube32.SETUPTYPE_GIRL3D,
+    }
+
+    // Cube de la texture d'ombrage.
+    public enum SketchY_IDX
+    {
+        SKETCH_FRONTSHD = 0,
     }
 
     public static int calculerIDX(int x, int y, int idxFace)

@@ -65,6 +65,12 @@ public class OptimizedCube
         ConstructCube();
     }
 
+    // Un cube dont seule la face avant (image entière, idx 0) est dessinée.
+    public OptimizedCube(CUBE_SETUP setup, Vector3 size, Vector3 position)
+        : this(setup, size, position, 0, -1, -1, -1, -1)
+    {
+    }
+
     public void ChangeCubeIDFront(short newCubeID)
     {
         this.idxFront = newCubeID;

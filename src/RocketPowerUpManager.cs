@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using GameProcExtension;
 using Microsoft.Xna.Framework.Audio;
 using System.Collections.Generic;
 using System;

@@ -17,6 +17,9 @@ using Microsoft.Xna.Framework.Media;
 
         public const string CONTENTNAME = "CC";
 
+        // En mode d'essai, la partie de l'oiseau s'arrête à ce score.
+        public const int TRIAL_NB_CLASSIC_POINT = 10;
+
         private GraphicsDeviceManager graphics;
 
         public ScreenManager screenManager;

@@ -45,7 +45,7 @@ public class EditorData
 	    this.folderPath = folderPath;
         DBXReader_Pen reader = new DBXReader_Pen(folderPath);
         Pens = reader.pens;
-        DBXReader_Model readerM = new DBXReader_Model(XNAGame.GameInst.Content.RootDirectory + "\\LevelData\\");
+        DBXReader_Model readerM = new DBXReader_Model(System.IO.Path.Combine(System.AppContext.BaseDirectory, XNAGame.GameInst.Content.RootDirectory, "LevelData") + System.IO.Path.DirectorySeparatorChar);
         Models = readerM.models;
         for (int i = 0; i < Models.Count; i++)
         {

@@ -103,12 +103,12 @@ using System;
                     
 
                     if(XNAGame.GameInst.IsTrialMode())
-                    if (XNAGame.GameInst.CurrentGameLevel.m_hero.HeroType == (int)E_HeroType.SAB && XNAGame.GameInst.CurrentGameLevel.frameNum >= 150)
+                    if (XNAGame.GameInst.CurrentGameLevel.m_hero.HeroType == HeroManager.HEROTYPE_BULLDOZER && XNAGame.GameInst.CurrentGameLevel.frameNum >= 150)
                     {
                         XNAGame.GameInst.screenManager.AddScreen(new BuyScreen(ControllingPlayer.Value), ControllingPlayer);
                         stop = true;
                     }
-                    else if (XNAGame.GameInst.CurrentGameLevel.m_hero.HeroType == (int)E_HeroType.CLASSIC && XNAGame.GameInst.CurrentGameLevel.m_hero.Score >= XNAGame.TRIAL_NB_CLASSIC_POINT)
+                    else if (XNAGame.GameInst.CurrentGameLevel.m_hero.HeroType == HeroManager.HEROTYPE_BIRD && XNAGame.GameInst.CurrentGameLevel.m_hero.Score >= XNAGame.TRIAL_NB_CLASSIC_POINT)
                     {
                         XNAGame.GameInst.screenManager.AddScreen(new BuyScreen(ControllingPlayer.Value), ControllingPlayer);
                         stop = true;

@@ -93,7 +93,7 @@ public class EnnBird
             visualFrameNum = VISUALFRAME_2;
         }
 
-        if (XNAGame.GameInst.CurrentGameLevel.m_hero.HeroType == HeroManager.HERO_PAPILLON)
+        if (XNAGame.GameInst.CurrentGameLevel.m_hero.HeroType == HeroManager.HEROTYPE_BULLDOZER)
         {
             if (heroRect.Intersects(calculerHeroColRect()))
             {

@@ -83,7 +83,7 @@ public class EnnTuyau
 
     public void Tick(HeroManager hero, RectangleF heroRect)
     {
-        if (hero.HeroType != HeroManager.HERO_PAPILLON)
+        if (hero.HeroType != HeroManager.HEROTYPE_BULLDOZER)
         {
             if (IntersectsWithBirdSegment(hero.Bird)) hero.Die();
 

@@ -10,11 +10,15 @@ public class SteamGuide {
 	static PlayerIndex msgPlayer = PlayerIndex.One;
 
 	public static IAsyncResult BeginShowMessageBox(PlayerIndex player, string title, string text, System.Collections.Generic.IEnumerable<string> buttons, int focusButton, System.AsyncCallback callback, object state) {
+		msgPlayer = player;
+		msgTitle = title;
+		msgText = text;
+		msgVisible = true;
 		return Guide.BeginShowMessageBox(player, title, text, buttons, focusButton, MessageBoxIcon.Alert, callback, state);
 	}
 
 	public static bool IsVisible {
-		get { return Guide.IsVisible; }
+		get { return msgVisible || Guide.IsVisible; }
 	}
 
 	public static int? EndShowMessageBox(IAsyncResult result) {

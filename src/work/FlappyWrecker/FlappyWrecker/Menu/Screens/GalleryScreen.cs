@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 
-using XNAExtention;
 using Microsoft.Xna.Framework.Input;
 
 class GalleryScreen : GameScreen
