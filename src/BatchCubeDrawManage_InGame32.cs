@@ -92,7 +92,7 @@ using Microsoft.Xna.Framework.Graphics;
                 indices[k] = k;
 
             // Create and populate an index buffer.
-            indexBuffer = new IndexBuffer(XNAGame.GameInst.GraphicsDevice, typeof(int), indices.Length, BufferUsage.WriteOnly);
+            indexBuffer = new IndexBuffer(XNAGame.GameInst.GraphicsDevice, IndexElementSize.ThirtyTwoBits, indices.Length, BufferUsage.WriteOnly);
             indexBuffer.SetData(indices);
 
         }

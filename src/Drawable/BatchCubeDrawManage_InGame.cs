@@ -82,7 +82,7 @@ namespace Flappy_Wreckers.Drawable
             vertexBuffer.SetData<VertexPositionNormalTexture>(_vertices);
             int[] indices = new int[_vertices.Length];
             for (int i = 0; i < indices.Length; i++) { indices[i] = i;}
-            indexBuffer = new IndexBuffer(XNAGame.GameInst.GraphicsDevice, typeof(int), indices.Length, BufferUsage.WriteOnly);
+            indexBuffer = new IndexBuffer(XNAGame.GameInst.GraphicsDevice, IndexElementSize.ThirtyTwoBits, indices.Length, BufferUsage.WriteOnly);
             indexBuffer.SetData<int>(indices);
         }
 

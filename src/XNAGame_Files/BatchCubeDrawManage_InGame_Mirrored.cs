@@ -70,7 +70,7 @@ public class BatchCubeDrawManage_InGame_Mirrored {
 		for (int i = 0; i < indices.Length; ++i) {
 			indices[i] = i;
 		}
-		indexBuffer = new IndexBuffer(XNAGame.GameInst.GraphicsDevice, typeof(int), indices.Length, BufferUsage.WriteOnly);
+		indexBuffer = new IndexBuffer(XNAGame.GameInst.GraphicsDevice, IndexElementSize.ThirtyTwoBits, indices.Length, BufferUsage.WriteOnly);
 		indexBuffer.SetData(indices);
 	}
 
