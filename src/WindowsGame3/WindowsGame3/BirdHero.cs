@@ -64,14 +64,7 @@ public class BirdHero
     public void HandleInput(InputState inputState, PlayerIndex controllingPlayer)
     {
         m_currentFrameNum++;
-        float rotation = -m_currentYVelocity*2;
-        Vector2 origin = new Vector2(-m_currentPos.X, m_currentPos.Y);
-        for (int i = 0; i < lstCol.Count; i++)
-        {
-            Vector2 o = EnnBirdRessource.Instance.originColListFlipped[i];
-            Vector2 v = new Vector2((float)(o.Y * (float)Math.Cos(o.X+rotation)), (float)(o.Y * (float)Math.Sin(o.X+rotation)));
-            lstCol[i] = (v + origin);
-        }
+        calculerLstCol();
         m_currentPos.X += .12f;
         if (m_isDying)
         {
@@ -113,6 +106,19 @@ public class BirdHero
         if (m_currentPos.Y > 12.5f) m_currentPos.Y = 12.5f;
     }
 
+    // Le contour de collision de l'oiseau, à sa position et sa rotation.
+    private void calculerLstCol()
+    {
+        float rotation = -m_currentYVelocity*2;
+        Vector2 origin = new Vector2(-m_currentPos.X, m_currentPos.Y);
+        for (int i = 0; i < lstCol.Count; i++)
+        {
+            Vector2 o = EnnBirdRessource.Instance.originColListFlipped[i];
+            Vector2 v = new Vector2((float)(o.Y * (float)Math.Cos(o.X+rotation)), (float)(o.Y * (float)Math.Sin(o.X+rotation)));
+            lstCol[i] = (v + origin);
+        }
+    }
+
     #endregion
 
     public float visualFrameNum;
@@ -149,5 +155,6 @@ public class BirdHero
         m_currentFrameNum = 0;
         m_currentYVelocity = 0;
         visualFrameNum = 0;
+        calculerLstCol();
     }
 }
