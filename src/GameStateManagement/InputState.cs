@@ -139,32 +139,32 @@ public class InputState
                IsNewButtonPress(Buttons.Back, controllingPlayer, out playerIndex);
     }
 
-    public bool IsMenuUp(PlayerIndex? controllingPlayer)
+    // Un nouvel appui sur la croix ou le stick gauche dans cette direction.
+    bool IsMenuMove(PlayerIndex? controllingPlayer, Buttons dPad, Buttons thumbstick)
     {
         PlayerIndex playerIndex;
-        return IsNewButtonPress(Buttons.DPadUp, controllingPlayer, out playerIndex) ||
-               IsNewButtonPress(Buttons.LeftThumbstickUp, controllingPlayer, out playerIndex);
+        return IsNewButtonPress(dPad, controllingPlayer, out playerIndex) ||
+               IsNewButtonPress(thumbstick, controllingPlayer, out playerIndex);
+    }
+
+    public bool IsMenuUp(PlayerIndex? controllingPlayer)
+    {
+        return IsMenuMove(controllingPlayer, Buttons.DPadUp, Buttons.LeftThumbstickUp);
     }
 
     public bool IsMenuDown(PlayerIndex? controllingPlayer)
     {
-        PlayerIndex playerIndex;
-        return IsNewButtonPress(Buttons.DPadDown, controllingPlayer, out playerIndex) ||
-               IsNewButtonPress(Buttons.LeftThumbstickDown, controllingPlayer, out playerIndex);
+        return IsMenuMove(controllingPlayer, Buttons.DPadDown, Buttons.LeftThumbstickDown);
     }
 
     public bool IsMenuLeft(PlayerIndex? controllingPlayer)
     {
-        PlayerIndex playerIndex;
-        return IsNewButtonPress(Buttons.DPadLeft, controllingPlayer, out playerIndex) ||
-               IsNewButtonPress(Buttons.LeftThumbstickLeft, controllingPlayer, out playerIndex);
+        return IsMenuMove(controllingPlayer, Buttons.DPadLeft, Buttons.LeftThumbstickLeft);
     }
 
     public bool IsMenuRight(PlayerIndex? controllingPlayer)
     {
-        PlayerIndex playerIndex;
-        return IsNewButtonPress(Buttons.DPadRight, controllingPlayer, out playerIndex) ||
-               IsNewButtonPress(Buttons.LeftThumbstickRight, controllingPlayer, out playerIndex);
+        return IsMenuMove(controllingPlayer, Buttons.DPadRight, Buttons.LeftThumbstickRight);
     }
 
     public bool IsPauseGame(PlayerIndex? controllingPlayer)
