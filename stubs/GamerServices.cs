@@ -15,10 +15,12 @@ namespace Microsoft.Xna.Framework.GamerServices
         // Le stand-in n'affiche aucune fenêtre du système.
         public static bool IsVisible { get { return false; } }
 
+        // Pas de boutique : l'achat ne se fait jamais, le jeu reste en essai.
         public static void ShowMarketplace(PlayerIndex player)
         {
         }
 
+        // Pas de messagerie LIVE : le message ne part nulle part.
         public static void ShowComposeMessage(PlayerIndex player, string text, IEnumerable<Gamer> recipients)
         {
         }
