@@ -295,7 +295,7 @@ public class JobsTests
     {
         Choisir(3);
         g.WaitFor<VideoScreen>();
-        g.Press(Keys.Enter);
+        g.Press(Keys.Escape);
         g.WaitFor<MainMenuScreen>();
     }
 
@@ -304,7 +304,7 @@ public class JobsTests
     {
         Choisir(4);
         g.WaitFor<CreditsScreen>();
-        g.Press(Keys.Escape);
+        g.Press(Keys.Enter);
         g.WaitFor<MainMenuScreen>();
     }
 
