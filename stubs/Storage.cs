@@ -10,8 +10,6 @@ namespace Microsoft.Xna.Framework.Storage
         public static string RootDirectory = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "XnaStorage");
 
-        public bool IsConnected { get { return true; } }
-
         public static IAsyncResult BeginShowSelector(PlayerIndex player, AsyncCallback callback, object state)
         {
             return new CompletedResult(new StorageDevice(), state, callback);
@@ -33,7 +31,7 @@ namespace Microsoft.Xna.Framework.Storage
         }
     }
 
-    public class StorageContainer : IDisposable
+    public class StorageContainer
     {
         readonly string folder;
 
@@ -46,10 +44,6 @@ namespace Microsoft.Xna.Framework.Storage
         public Stream OpenFile(string file, FileMode mode)
         {
             return File.Open(Path.Combine(folder, file), mode);
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

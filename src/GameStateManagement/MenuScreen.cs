@@ -11,8 +11,6 @@ public abstract class MenuScreen : GameScreen
 
     protected int selectedEntry = 0;
 
-    protected string menuTitle;
-
     /// <summary>
     /// Position (centre) de la première entrée ; les suivantes sont dessous.
     /// </summary>
@@ -28,10 +26,9 @@ public abstract class MenuScreen : GameScreen
         get { return menuEntries; }
     }
 
+    // Le titre n'est pas dessiné : les images des menus le portent.
     public MenuScreen(string menuTitle)
     {
-        this.menuTitle = menuTitle;
-
         TransitionOnTime = TimeSpan.FromSeconds(0.5);
         TransitionOffTime = TimeSpan.FromSeconds(0.5);
     }
