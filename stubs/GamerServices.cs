@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace Microsoft.Xna.Framework.GamerServices
 {
-    public enum MessageBoxIcon { None, Error, Warning, Alert }
+    public enum MessageBoxIcon { Alert }
 
     public static class Guide
     {
@@ -55,12 +55,10 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public class SignedInGamerCollection
     {
-        readonly SignedInGamer[] gamers = new SignedInGamer[4];
-
+        // Personne n'est connecté : aucune manette n'a de joueur.
         public SignedInGamer this[PlayerIndex index]
         {
-            get { return gamers[(int)index]; }
-            set { gamers[(int)index] = value; }
+            get { return null; }
         }
     }
 

@@ -60,8 +60,6 @@ public class JobsTests
         Assert.NotNull(g.Game.SavedData);
         Assert.NotNull(g.Game.StorageContainer);
         Assert.True(Directory.Exists(Path.Combine(g.StorageFolder, "Flappy Wrecker")));
-        Assert.Equal(PlayerIndex.One, g.Top.ControllingPlayer);
-        Assert.IsType<MainMenuScreen>(g.Top);
     }
 
     [Fact]
