@@ -13,10 +13,8 @@ using System.Collections.Generic;
 
         public int minX = 9999999;
         public int minY = 9999999;
-        public int minZ = 9999999;
         public int maxX = -999999;
         public int maxY = -999999;
-        public int maxZ = -999999;
 
         public Model(string name, List<ModelBlockItem> lst, bool saveable)
         {
@@ -33,10 +31,6 @@ using System.Collections.Generic;
                 {
                     minY = item.y;
                 }
-                if (item.z < minZ)
-                {
-                    minZ = item.z;
-                }
                 if (item.x > maxX)
                 {
                     maxX = item.x;
@@ -44,10 +38,6 @@ using System.Collections.Generic;
                 if (item.y > maxY)
                 {
                     maxY = item.y;
-                }
-                if (item.z > maxZ)
-                {
-                    maxZ = item.z;
                 }
             }
         }
