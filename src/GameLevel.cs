@@ -417,6 +417,10 @@ public class GameLevel
         m_hero.StopSound();
 
         content.Unload();
+        spriteBatch.Dispose();
+        cubeEffect.Dispose();
+        samplerState_normal.Dispose();
+        samplerState_point.Dispose();
     }
 
 
@@ -614,7 +618,7 @@ public class GameLevel
             secondes -= floor;
             int centesimes = (int)(secondes * 100);
 
-            return floor.ToString() + "." + centesimes.ToString("##");
+            return floor.ToString() + "." + centesimes.ToString("00");
         }
         else if (secondes < 3600)
         {

@@ -83,7 +83,7 @@ public class Girl3DSetup
                 textureHautDroite[idxRight].Y = j * pixelSizeY + midSidePixelSizeY;
 
                 textureDroiteBas[idxRight].X = i * pixelSizeX + pixelSizeX;
-                textureDroiteBas[idxRight].Y = j * pixelSizeY + midSidePixelSizeY;
+                textureDroiteBas[idxRight].Y = j * pixelSizeY - midSidePixelSizeY;
 
                 textureBasGauche[idxLeft].X = i * pixelSizeX;
                 textureBasGauche[idxLeft].Y = j * pixelSizeY + pixelSizeY - midSidePixelSizeY;
@@ -95,7 +95,7 @@ public class Girl3DSetup
                 textureHautDroite[idxLeft].Y = j * pixelSizeY + pixelSizeY + midSidePixelSizeY;
 
                 textureDroiteBas[idxLeft].X = i * pixelSizeX + pixelSizeX;
-                textureDroiteBas[idxLeft].Y = j * pixelSizeY + pixelSizeY + midSidePixelSizeY;
+                textureDroiteBas[idxLeft].Y = j * pixelSizeY + pixelSizeY - midSidePixelSizeY;
 
 
 

@@ -401,8 +401,8 @@ public class Hero
         Vector2 size = this.HeroSizeForBlocks;
 
         return new RectangleF(
-            -(this.m_currentPos.X - size.X),
-            -(this.m_currentPos.Y - size.Y - PIED_SIZE ),
+            -this.m_currentPos.X - size.X,
+            -this.m_currentPos.Y - size.Y - PIED_SIZE,
             size.X * 2,
             size.Y * 2 + PIED_SIZE);
     }

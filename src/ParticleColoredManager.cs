@@ -57,7 +57,8 @@ public class ParticleColoredManager
 
 		effect = new BasicEffect(XNAGame.GameInst.GraphicsDevice)
 		{
-			VertexColorEnabled = true
+			VertexColorEnabled = true,
+			TextureEnabled = true
 		};
 
 

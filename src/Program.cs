@@ -17,8 +17,10 @@ using System;
                     game.Run();
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Console.Error.WriteLine(e);
+                Environment.ExitCode = 1;
             }
         }
 

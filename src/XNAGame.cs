@@ -398,6 +398,11 @@ using Microsoft.Xna.Framework.Media;
 
             GraphicsDevice.SetRenderTarget(null);
 
+            tmp.Dispose();
+            sprite.Dispose();
+            blendColor.Dispose();
+            blendAlpha.Dispose();
+
             return (render);
         }
 

@@ -20,7 +20,7 @@ namespace Flappy_Wreckers.Drawable
 
             m_drawManager = new BatchCubeDrawManage_InGame(ConstructCube(XNAGame.GameInst.editorData.Bulldozer), XNAGame.GameInst.cubeTexture);
 
-            Model ennBirdModel = XNAGame.GameInst.editorData.EnnBird_11;
+            Model ennBirdModel = XNAGame.GameInst.editorData.Bulldozer;
 
             float minx  = (ennBirdModel.minX-1)*scaling.X;
             float miny  = (ennBirdModel.minY-1)*scaling.Y;

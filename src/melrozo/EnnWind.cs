@@ -239,10 +239,11 @@ public class EnnWind
 
         noiseListener.Position = noisePosition;
 
-        seiNoise.IsLooped = true;
-
         if (seiNoise != null)
+        {
+            seiNoise.IsLooped = true;
             seiNoise.Apply3D(noiseListener, noiseEmitter);
+        }
     }
 
 

@@ -187,6 +187,10 @@ public class JobsTests
             }
             Assert.True(shake > 0);
             Assert.Equal(900, level.m_hero.Bulldozer.frameNum);
+
+            // La boîte de collision est celle du bulldozer dessiné.
+            Model bulldozer = g.Game.editorData.Bulldozer;
+            Assert.Equal((bulldozer.maxX - bulldozer.minX + 1) * 0.25f, Flappy_Wreckers.Drawable.BulldozerRessource.Instance.originColRect.Width, 4);
             Mourir();
         }
         finally

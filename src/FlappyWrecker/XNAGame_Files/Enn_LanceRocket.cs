@@ -49,6 +49,7 @@ public class EnnLanceRocket {
 	}
 
 	public void Unload() {
+		rocket.Unload();
 		if (flyCue != null) {
 			try {
 				flyCue.Stop(AudioStopOptions.AsAuthored);

@@ -131,7 +131,7 @@ public class GasZoneSector
             drawManager3.Draw(device, cubeEffect, view, projection, appx);
             
             vFinalOffset = vOffset + new Vector3(6.66f, 0, 6);
-            appx = Matrix.CreateTranslation(new Vector3(-6.66f, 0, 0)) * Matrix.CreateRotationX(0.1f * (float)Math.Cos((float)XNAGame.GameInst.CurrentGameLevel.frameNum * 0.2f)) * Matrix.CreateTranslation(vFinalOffset);
+            appx = Matrix.CreateTranslation(new Vector3(-6.66f, 0, 0)) * Matrix.CreateRotationY(0.1f * (float)Math.Cos((float)XNAGame.GameInst.CurrentGameLevel.frameNum * 0.2f)) * Matrix.CreateTranslation(vFinalOffset);
             drawManager2.Draw(device, cubeEffect, view, projection, appx);
             
             vFinalOffset = vOffset + new Vector3(0, 6.66f, 7);

@@ -73,7 +73,7 @@ public class EnnScie
         {
             for (int i = x - 1; i >= 0 && PositionStart == Vector3.Zero; i--)
             {
-                if (matrix[i, y, z].rightCID >= 4725)
+                if (matrix[i, y, z].rightCID >= 4700)
                 {
                     PositionStart = new Vector3(i, y, z);
                 }

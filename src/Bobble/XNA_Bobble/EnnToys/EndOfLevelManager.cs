@@ -159,7 +159,7 @@ public class EndOfLevelManager
             if (frameNum > 30) frameNum = 30;
 
             float difX = ETAPE5_CAMERA_Z - ETAPE4_CAMERA_Z;
-            CameraPositionCore.Z = (ETAPE3_CAMERA_Z + 50) + difX * (frameNum / 30f);
+            CameraPositionCore.Z = (ETAPE4_CAMERA_Z + 50) + difX * (frameNum / 30f);
 
             float difY = ETAPE4_MODEL_FINAL_Y - ETAPE3_MODEL_FINAL_Y;
             float difWX = -70f;

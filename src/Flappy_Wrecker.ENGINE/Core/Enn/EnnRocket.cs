@@ -184,6 +184,7 @@ public class EnnRocket
                     Active = false;
                     seiFly.Stop();
                     seiFly.Dispose();
+                    seiFly = null;
                     XNAGame.GameInst.AudioManager.PlayEnnMissileCollision();
                 }
                 else if (flyTime >= 300)
@@ -193,6 +194,7 @@ public class EnnRocket
                     Active = false;
                     seiFly.Stop();
                     seiFly.Dispose();
+                    seiFly = null;
                     XNAGame.GameInst.AudioManager.PlayEnnMissileCollision();
                 }
             }
@@ -211,6 +213,7 @@ public class EnnRocket
                 {
                     seiFly.Stop();
                     seiFly.Dispose();
+                    seiFly = null;
                 }
                 XNAGame.GameInst.AudioManager.PlayEnnMissileCollision();
                 return true;
