@@ -30,7 +30,7 @@ using Microsoft.Xna.Framework.Graphics;
 
             int arrayCount = 0;
 
-            for (i = 0; i < lst.Count; i++)
+            for (i = 0; i < Math.Min(lst.Count, 200000); i++)
             {
                 lst[i]._verticesFront.CopyTo(_vertices, arrayCount);
                 arrayCount += lst[i].nbVerticesFront;

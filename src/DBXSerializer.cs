@@ -21,7 +21,7 @@ public class DBXReader_LevelInGame
         try
         {
 
-            BinaryReader binR = new BinaryReader(File.OpenRead(pFolderPath + levelFileName));
+            using BinaryReader binR = new BinaryReader(File.OpenRead(pFolderPath + levelFileName));
             int ExpectedColumnCount = binR.ReadInt32();
 
             int sizeX = binR.ReadInt32();
@@ -41,8 +41,9 @@ public class DBXReader_LevelInGame
                     for (int z = 0; z < sizeZ; z++)
                         blockMatrix[x, y, z] = types[binR.ReadInt16()];        
         }
-        catch
+        catch (Exception e)
         {
+            throw new IOException("Niveau illisible : " + pFolderPath + levelFileName, e);
         }
     }
 }

@@ -48,20 +48,6 @@ public class OptimizedCube
         this.idxRight = idxRight;
         this.idxBottom = idxBottom;
 
-        // Calculate nbTriangles & nbVertices (+2 only if if is != -1, to avoid creating unnecessary points)
-        if (idxFront != -1)
-            this.nbTrianglesFront += 2;
-        if (idxLeft != -1)
-            this.nbTrianglesOther += 2;
-        if (idxTop != -1)
-            this.nbTrianglesOther += 2;
-        if (idxRight != -1)
-            this.nbTrianglesOther += 2;
-        if (idxBottom != -1)
-            this.nbTrianglesOther += 2;
-        this.nbVerticesFront = nbTrianglesFront * 3;
-        this.nbVerticesOther = nbTrianglesOther * 3;
-
         ConstructCube();
     }
 
@@ -99,6 +85,23 @@ public class OptimizedCube
 
     private void ConstructCube()
     {
+        // Recalculé à chaque construction : un ChangeCubeID peut montrer ou cacher une face
+        this.nbTrianglesFront = 0;
+        this.nbTrianglesOther = 0;
+        // Calculate nbTriangles & nbVertices (+2 only if if is != -1, to avoid creating unnecessary points)
+        if (idxFront != -1)
+            this.nbTrianglesFront += 2;
+        if (idxLeft != -1)
+            this.nbTrianglesOther += 2;
+        if (idxTop != -1)
+            this.nbTrianglesOther += 2;
+        if (idxRight != -1)
+            this.nbTrianglesOther += 2;
+        if (idxBottom != -1)
+            this.nbTrianglesOther += 2;
+        this.nbVerticesFront = nbTrianglesFront * 3;
+        this.nbVerticesOther = nbTrianglesOther * 3;
+
         this._verticesFront = new VertexPositionNormalTexture[nbVerticesFront];
         this._verticesOther = new VertexPositionNormalTexture[nbVerticesOther];
 

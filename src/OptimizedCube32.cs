@@ -46,23 +46,6 @@ public class OptimizedCube32 {
 		this.idxTop = idxTop;
 		this.idxRight = idxRight;
 		this.idxBottom = idxBottom;
-		if(idxFront != -1) {
-			nbTrianglesFront += 2;
-		}
-		if(idxLeft != -1) {
-			nbTrianglesOther += 2;
-		}
-		if(idxTop != -1) {
-			nbTrianglesOther += 2;
-		}
-		if(idxRight != -1) {
-			nbTrianglesOther += 2;
-		}
-		if(idxBottom != -1) {
-			nbTrianglesOther += 2;
-		}
-		nbVerticesFront = nbTrianglesFront * 3;
-		nbVerticesOther = nbTrianglesOther * 3;
 		ConstructCube();
 
 
@@ -90,6 +73,26 @@ public class OptimizedCube32 {
 	}
 
 	private void ConstructCube() {
+		// Recalculé à chaque construction : un ChangeCubeID peut montrer ou cacher une face
+		nbTrianglesFront = 0;
+		nbTrianglesOther = 0;
+		if(idxFront != -1) {
+			nbTrianglesFront += 2;
+		}
+		if(idxLeft != -1) {
+			nbTrianglesOther += 2;
+		}
+		if(idxTop != -1) {
+			nbTrianglesOther += 2;
+		}
+		if(idxRight != -1) {
+			nbTrianglesOther += 2;
+		}
+		if(idxBottom != -1) {
+			nbTrianglesOther += 2;
+		}
+		nbVerticesFront = nbTrianglesFront * 3;
+		nbVerticesOther = nbTrianglesOther * 3;
 		_verticesFront = new VertexPositionNormalTexture[nbVerticesFront];
 		_verticesOther = new VertexPositionNormalTexture[nbVerticesOther];
 

@@ -25,7 +25,7 @@ public class PaintActionIdentifier
         this.cidBottom = cidBottom;
     }
 
-    public bool Equals(object other)
+    public override bool Equals(object other)
     {
         if (!(other is PaintActionIdentifier))
         {
@@ -33,6 +33,11 @@ public class PaintActionIdentifier
         }
 
         return EqualsCore((PaintActionIdentifier)other);
+    }
+
+    public override int GetHashCode()
+    {
+        return System.HashCode.Combine(x, y, z);
     }
 
     private bool EqualsCore(PaintActionIdentifier other)

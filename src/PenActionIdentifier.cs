@@ -34,13 +34,18 @@ public class PenActionIdentifier
         this.isDelete = isDelete;
     }
 
-    public bool Equals(object other)
+    public override bool Equals(object other)
     {
         if (!(other is PenActionIdentifier))
         {
             return false;
         }
         return this.EqualsCore((PenActionIdentifier)other);
+    }
+
+    public override int GetHashCode()
+    {
+        return System.HashCode.Combine(x, y, z);
     }
 
     private bool EqualsCore(PenActionIdentifier other)

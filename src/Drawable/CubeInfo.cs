@@ -23,7 +23,7 @@ namespace Flappy_Wreckers.Drawable
         {
             try
             {
-                System.IO.BinaryReader binR = new System.IO.BinaryReader(System.IO.File.OpenRead(pFolderPath + levelFileName));
+                using System.IO.BinaryReader binR = new System.IO.BinaryReader(System.IO.File.OpenRead(pFolderPath + levelFileName));
                 int numInfo = binR.ReadInt32();
                 int totX = binR.ReadInt32();
                 int totY = binR.ReadInt32();
@@ -53,7 +53,10 @@ namespace Flappy_Wreckers.Drawable
                     }
                 }
             }
-            catch { }
+            catch (Exception e)
+            {
+                throw new System.IO.IOException("Niveau illisible : " + pFolderPath + levelFileName, e);
+            }
         }
 
     }

@@ -38,6 +38,7 @@ public class EditorData
     
     
     private string folderPath;
+    private string modelsFolderPath;
     
 
 	public EditorData(string folderPath)
@@ -45,7 +46,8 @@ public class EditorData
 	    this.folderPath = folderPath;
         DBXReader_Pen reader = new DBXReader_Pen(folderPath);
         Pens = reader.pens;
-        DBXReader_Model readerM = new DBXReader_Model(System.IO.Path.Combine(System.AppContext.BaseDirectory, XNAGame.GameInst.Content.RootDirectory, "LevelData") + System.IO.Path.DirectorySeparatorChar);
+        modelsFolderPath = System.IO.Path.Combine(System.AppContext.BaseDirectory, XNAGame.GameInst.Content.RootDirectory, "LevelData") + System.IO.Path.DirectorySeparatorChar;
+        DBXReader_Model readerM = new DBXReader_Model(modelsFolderPath);
         Models = readerM.models;
         for (int i = 0; i < Models.Count; i++)
         {
@@ -275,7 +277,7 @@ public class EditorData
         DBXWriter_Pen writer = new DBXWriter_Pen(folderPath);
         writer.Write(Pens);
         writer.Save();
-        DBXWriter_Model writerM = new DBXWriter_Model(folderPath);
+        DBXWriter_Model writerM = new DBXWriter_Model(modelsFolderPath);
         writerM.Write(Models);
         writerM.Save();
     }

@@ -50,12 +50,12 @@ using Microsoft.Xna.Framework.Input.Touch;
         {
             this.setupType = setupType;
             this.matrix = matrix;
-            cubeIdxOf = new int[matrix.GetUpperBound(0) + 1, matrix.GetUpperBound(1) + 1, matrix.GetUpperBound(1) + 1];
+            cubeIdxOf = new int[matrix.GetUpperBound(0) + 1, matrix.GetUpperBound(1) + 1, matrix.GetUpperBound(2) + 1];
             for (int x = 0; x <= matrix.GetUpperBound(0); x++)
             {
                 for (int y = 0; y <= matrix.GetUpperBound(1); y++)
                 {
-                    for (int z = 0; z <= matrix.GetUpperBound(0); z++)
+                    for (int z = 0; z <= matrix.GetUpperBound(2); z++)
                     {
                         cubeIdxOf[x, y, z] = -1;
                     }
@@ -400,6 +400,10 @@ using Microsoft.Xna.Framework.Input.Touch;
             stream2.Flush();
             stream2.Dispose();
 
+            img1.Dispose(); sb.Dispose(); imgSource.Dispose(); temp.Dispose();
+            ombreG.Dispose(); ombreH.Dispose(); ombreD.Dispose(); ombreB.Dispose();
+            ombreCoinG.Dispose(); ombreCoinH.Dispose(); ombreCoinD.Dispose(); ombreCoinB.Dispose();
+
 
 
         }
@@ -557,7 +561,7 @@ using Microsoft.Xna.Framework.Input.Touch;
             else if (ligneG)
             { if (coinD && coinB) type = EditorData.TypeOmbre.CoinDroiteBas_LigneGauche; else if (coinD) type = EditorData.TypeOmbre.CoinDroite_LigneGauche; else if (coinB) type = EditorData.TypeOmbre.CoinBas_LigneGauche; else type = EditorData.TypeOmbre.Gauche; }
             else if (ligneH)
-            { if (coinB && coinG) type = EditorData.TypeOmbre.CoinBasGauche_LigneHaut; else if (coinB) type = EditorData.TypeOmbre.CoinBas_LigneHaut; else if (coinG) type = EditorData.TypeOmbre.CoinBas_LigneHaut; else type = EditorData.TypeOmbre.Haut; }
+            { if (coinB && coinG) type = EditorData.TypeOmbre.CoinBasGauche_LigneHaut; else if (coinB) type = EditorData.TypeOmbre.CoinBas_LigneHaut; else if (coinG) type = EditorData.TypeOmbre.CoinGauche_LigneHaut; else type = EditorData.TypeOmbre.Haut; }
             else if (ligneD)
             { if (coinG && coinH) type = EditorData.TypeOmbre.CoinGaucheHaut_LigneDroite; else if (coinG) type = EditorData.TypeOmbre.CoinGauche_LigneDroite; else if (coinH) type = EditorData.TypeOmbre.CoinHaut_LigneDroite; else type = EditorData.TypeOmbre.Droite; }
             else if (ligneB)
@@ -627,7 +631,7 @@ using Microsoft.Xna.Framework.Input.Touch;
             else if (ligneG)
             { if (coinD && coinB) type = EditorData.TypeOmbre.CoinDroiteBas_LigneGauche; else if (coinD) type = EditorData.TypeOmbre.CoinDroite_LigneGauche; else if (coinB) type = EditorData.TypeOmbre.CoinBas_LigneGauche; else type = EditorData.TypeOmbre.Gauche; }
             else if (ligneH)
-            { if (coinB && coinG) type = EditorData.TypeOmbre.CoinBasGauche_LigneHaut; else if (coinB) type = EditorData.TypeOmbre.CoinBas_LigneHaut; else if (coinG) type = EditorData.TypeOmbre.CoinBas_LigneHaut; else type = EditorData.TypeOmbre.Haut; }
+            { if (coinB && coinG) type = EditorData.TypeOmbre.CoinBasGauche_LigneHaut; else if (coinB) type = EditorData.TypeOmbre.CoinBas_LigneHaut; else if (coinG) type = EditorData.TypeOmbre.CoinGauche_LigneHaut; else type = EditorData.TypeOmbre.Haut; }
             else if (ligneD)
             { if (coinG && coinH) type = EditorData.TypeOmbre.CoinGaucheHaut_LigneDroite; else if (coinG) type = EditorData.TypeOmbre.CoinGauche_LigneDroite; else if (coinH) type = EditorData.TypeOmbre.CoinHaut_LigneDroite; else type = EditorData.TypeOmbre.Droite; }
             else if (ligneB)
@@ -814,6 +818,11 @@ using Microsoft.Xna.Framework.Input.Touch;
         {
             List<OptimizedCube32> result = new List<OptimizedCube32>();
 
+            // La liste est refaite : les anciens indices ne valent plus
+            for (int x = 0; x <= cubeIdxOf.GetUpperBound(0); x++)
+                for (int y = 0; y <= cubeIdxOf.GetUpperBound(1); y++)
+                    for (int z = 0; z <= cubeIdxOf.GetUpperBound(2); z++)
+                        cubeIdxOf[x, y, z] = -1;
 
             Vector3 offsetCenter = new Vector3(0.5f, 0.5f, 0.5f);
 
@@ -1225,6 +1234,8 @@ using Microsoft.Xna.Framework.Input.Touch;
                         }
                         else
                         {
+                            for (int side = BlockMatrix32.IDX_DRAW_FRONT; side <= BlockMatrix32.IDX_DRAW_BOTTOM; side++)
+                                opMatrix[x, y, z, side] = -1;
                             opMatrix[x, y, z, BlockMatrix32.IDX_GENERER] = -1;
                         }
 

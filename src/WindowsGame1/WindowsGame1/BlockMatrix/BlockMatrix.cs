@@ -48,7 +48,7 @@ public class BlockMatrix
 
         if (flag == FLAG_PART1OF2)
         {
-            CubeInfo[, ,] temp = new CubeInfo[(matrix.GetUpperBound(0) + 1) / 2, matrix.GetUpperBound(1), matrix.GetUpperBound(2)];
+            CubeInfo[, ,] temp = new CubeInfo[(matrix.GetUpperBound(0) + 1) / 2, matrix.GetUpperBound(1) + 1, matrix.GetUpperBound(2) + 1];
 
             for (int x = 0; x <= temp.GetUpperBound(0); x++)
             {
@@ -65,7 +65,7 @@ public class BlockMatrix
         }
         else if (flag == FLAG_PART2OF2)
         {
-            CubeInfo[, ,] temp = new CubeInfo[matrix.GetUpperBound(0) + 1 - ((matrix.GetUpperBound(0) + 1) / 2), matrix.GetUpperBound(1), matrix.GetUpperBound(2)];
+            CubeInfo[, ,] temp = new CubeInfo[matrix.GetUpperBound(0) + 1 - ((matrix.GetUpperBound(0) + 1) / 2), matrix.GetUpperBound(1) + 1, matrix.GetUpperBound(2) + 1];
 
             for (int x = 0; x <= temp.GetUpperBound(0); x++)
             {
@@ -521,7 +521,7 @@ public class BlockMatrix
             else if (coinB)
                 ombrage = EditorData.TypeOmbre.CoinBas_LigneHaut;
             else if (coinG)
-                ombrage = EditorData.TypeOmbre.CoinBas_LigneHaut;
+                ombrage = EditorData.TypeOmbre.CoinGauche_LigneHaut;
             else
                 ombrage = EditorData.TypeOmbre.Haut;
         }
@@ -1343,6 +1343,8 @@ public class BlockMatrix
                     }
                     else
                     {
+                        for (int side = IDX_DRAW_FRONT; side <= IDX_DRAW_BOTTOM; side++)
+                            newMatrix[x, y, z, side] = -1;
                         newMatrix[x, y, z, IDX_GENERER] = -1;
                     }
                 }
@@ -1385,6 +1387,8 @@ public class BlockMatrix
                     }
                     else
                     {
+                        for (int side = IDX_DRAW_FRONT; side <= IDX_DRAW_BOTTOM; side++)
+                            optMatrix[x, y, z, side] = -1;
                         optMatrix[x, y, z, IDX_GENERER] = -1;
                     }
                 }

@@ -11,7 +11,7 @@ public class DBXReader_Pen
     {
         try
         {
-            FileStream fs = new FileStream(Path.Combine(pFolderPath, "Pens.dbx"), FileMode.Open, FileAccess.Read, FileShare.None, 20000000);
+            using FileStream fs = new FileStream(Path.Combine(pFolderPath, "Pens.dbx"), FileMode.Open, FileAccess.Read, FileShare.None, 20000000);
             BinaryReader binRd = new BinaryReader(fs);
             int numColumns = binRd.ReadInt32();
 
