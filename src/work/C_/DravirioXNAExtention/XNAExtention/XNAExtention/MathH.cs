@@ -165,13 +165,17 @@ public class MathH
             if (dn == 0)
             {
                 // if the line segments extremes
-                if (v1Start.X >= v2Start.X && v1Start.X <= v2End.X)
+                if (IsInSegmentBox(v1Start, v2Start, v2End))
                 {
                     return v1Start;
                 }
-                else if (v2Start.X >= v1Start.X && v2Start.X <= v1End.X)
+                else if (IsInSegmentBox(v2Start, v1Start, v1End))
                 {
                     return v2Start;
+                }
+                else if (IsInSegmentBox(v2End, v1Start, v1End))
+                {
+                    return v2End;
                 }
                 else
                 {
@@ -195,6 +199,13 @@ public class MathH
         return new Vector2((float)(v1Start.X + ua * (v1End.X - v1Start.X)), (float)(v1Start.Y + ua * (v1End.Y - v1Start.Y)));
     }//fin Intersects
 
+    //Point dans la boîte d'un segment, dans les deux sens : sert aux segments sur la même ligne
+    static bool IsInSegmentBox(Vector2 point, Vector2 segStart, Vector2 segEnd)
+    {
+        return point.X >= Math.Min(segStart.X, segEnd.X) && point.X <= Math.Max(segStart.X, segEnd.X)
+            && point.Y >= Math.Min(segStart.Y, segEnd.Y) && point.Y <= Math.Max(segStart.Y, segEnd.Y);
+    }
+
     //Converti deux vector2 en intersection boolean
     public static bool Intersects_bool(Vector2 v1Start, Vector2 v1End, Vector2 v2Start, Vector2 v2End)
     {
@@ -211,11 +222,11 @@ public class MathH
             if (dn == 0)
             {
                 // if the line segments extremes
-                if (v1Start.X >= v2Start.X && v1Start.X <= v2End.X)
+                if (IsInSegmentBox(v1Start, v2Start, v2End))
                 {
                     return true;
                 }
-                else if (v2Start.X >= v1Start.X && v2Start.X <= v1End.X)
+                else if (IsInSegmentBox(v2Start, v1Start, v1End) || IsInSegmentBox(v2End, v1Start, v1End))
                 {
                     return true;
                 }
@@ -274,7 +285,7 @@ public class MathH
     public static bool RandomBool(float trueProbability)
     {
         if (m_random == null) m_random = new Random();
-        return m_random.Next(0, 10000) <= trueProbability * 10000;
+        return m_random.Next(0, 10000) < trueProbability * 10000;
     }
     //Fin random
 
@@ -292,7 +303,7 @@ public class MathH
         //Le point plus près étant maintenant déterminé, nous devons comparer celui avec le rayon... Alors on vérifie s'il passe en dedans
         Vector2 travail = new Vector2(center.X - pointX, center.Y - pointY);
         float travailDistance = travail.Length();
-        if (travailDistance > 0 && travailDistance < radius) return true;
+        if (travailDistance < radius) return true;
         return false;
     }
 
@@ -325,7 +336,7 @@ public class MathH
 
         float radiusSquared = radius * radius;
 
-        if (distance > 0.0 && ((float)distance <= radiusSquared))
+        if ((float)distance <= radiusSquared)
         {
             return true;
         }
