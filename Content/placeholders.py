@@ -39,7 +39,12 @@ TEXTURES = {
     'm/menuRecommendToEN': FULL + ((40, 90, 110, 255),),
     'm/menuCreditsBackEN': FULL + ((90, 60, 30, 255),),
     'm/MoreHotGamesVideo': FULL + ((60, 30, 90, 255),),
+    'm/menuGalleryButtons': (256, 128, (200, 200, 200, 255)),
+    'm/menuLevelSelectBack': (32, 18, (30, 30, 60, 255)),
+    'm/menuLevelSelecteurEnabled': (160, 160, (250, 220, 60, 128)),
+    'm/menuLevelSelecteurDisabled': (160, 160, (120, 120, 120, 128)),
 }
+TEXTURES.update({'m/menuLevelG%d' % i: (160, 160, (60 + 20 * i, 120, 200, 255)) for i in range(1, 10)})
 
 SOUNDS = ['MusicMain', 'MusicBird', 'MusicBulldozer', 'MusicLevelComplete', 'MenuMove', 'MenuClick',
           'Die', 'LandOnGround', 'CheckPoint', 'LevelComplete_Yeah', 'LevelComplete_Scary', 'JetPack', 'Run',

@@ -73,7 +73,19 @@ namespace Flappy_Wrecker
         }
         public void LoadTexes()
         {
-            
+            cm = new ContentManager(XNAGame.GameInst.Services, "CC");
+            texBack = cm.Load<Texture2D>("m//menuLevelSelectBack");
+            texSelecteurEnabled = cm.Load<Texture2D>("m//menuLevelSelecteurEnabled");
+            texSelecteurDisabled = cm.Load<Texture2D>("m//menuLevelSelecteurDisabled");
+            texG1 = cm.Load<Texture2D>("m//menuLevelG1");
+            texG2 = cm.Load<Texture2D>("m//menuLevelG2");
+            texG3 = cm.Load<Texture2D>("m//menuLevelG3");
+            texG4 = cm.Load<Texture2D>("m//menuLevelG4");
+            texG5 = cm.Load<Texture2D>("m//menuLevelG5");
+            texG6 = cm.Load<Texture2D>("m//menuLevelG6");
+            texG7 = cm.Load<Texture2D>("m//menuLevelG7");
+            texG8 = cm.Load<Texture2D>("m//menuLevelG8");
+            texG9 = cm.Load<Texture2D>("m//menuLevelG9");
         }
 
       

@@ -46,6 +46,8 @@ public class IntroScreen : GameScreen
         IAsyncResult result = StorageDevice.BeginShowSelector(playerIndex, null, null);
         result.AsyncWaitHandle.WaitOne();
         XNAGame.GameInst.StorageDevice = StorageDevice.EndShowSelector(result);
+        if (XNAGame.GameInst.StorageDevice == null)
+            return; // sélecteur annulé : pas de sauvegarde
 
         result = XNAGame.GameInst.StorageDevice.BeginOpenContainer(CONTAINER_NAME, null, null);
         result.AsyncWaitHandle.WaitOne();

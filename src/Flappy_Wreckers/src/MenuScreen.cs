@@ -179,7 +179,7 @@ public class MainMenuScreen : MenuScreen{
             cmBack.Dispose();
         }
         cmBack = new ContentManager(XNAGame.GameInst.Services, "CC");
-        texMenu = cm.Load<Texture2D>("m//menuPrincipal");
+        texMenu = cmBack.Load<Texture2D>("m//menuPrincipal");
     }
 
     public override void HandleInput(InputState input)
@@ -205,6 +205,7 @@ public class MainMenuScreen : MenuScreen{
     public override void UnloadContent()
     {
         cm.Dispose();
+        cmBack.Dispose();
     }
 
 

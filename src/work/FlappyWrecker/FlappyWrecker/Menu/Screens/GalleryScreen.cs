@@ -116,6 +116,7 @@ class GalleryScreen : GameScreen
 
         //Dessins
         gameFont = content.Load<SpriteFont>("gamefont");
+        texMenuGalleryButtons = content.Load<Texture2D>("m//menuGalleryButtons");
 
         //Donnée de cube
         spriteBatch = new SpriteBatch(XNAGame.GameInst.GraphicsDevice);
@@ -134,6 +135,10 @@ class GalleryScreen : GameScreen
     {
         content.Unload();
         cubeTexture.Dispose();
+        m_cmGirl.Unload();
+        m_cmGirl.Dispose();
+        spriteBatch.Dispose();
+        cubeEffect.Dispose();
     }
 
     public BatchCubeDrawManager CreateCubeDrawManager(bool newFirstZToDraw)
@@ -276,10 +281,15 @@ public class ModelActionIdentifier
 
     #region Valeur "identifier"
     //Equals qui comparera ce qui a besoin d'être comparé pour identifier l'objet
-    public bool Equals(object other)
+    public override bool Equals(object other)
     {
         if (!(other is ModelActionIdentifier)) return false;
         return this.EqualsCore((ModelActionIdentifier)other);
+    }
+
+    public override int GetHashCode()
+    {
+        return System.HashCode.Combine(x, y, z);
     }
 
     private bool EqualsCore(ModelActionIdentifier other)
