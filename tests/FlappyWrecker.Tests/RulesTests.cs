@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -87,6 +89,15 @@ public class RulesTests
 
         CubeInfo[,,] lu = new DBXReader_LevelInGame(dir, "Level_1InGame.dbx").blockMatrix;
         Assert.Equal(level, lu);
+
+        // Le fichier est refermé après la lecture.
+        using (File.Open(dir + "Level_1InGame.dbx", FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+        {
+        }
+
+        // Un niveau tronqué ne passe pas pour un niveau lu.
+        File.WriteAllBytes(dir + "Court.dbx", File.ReadAllBytes(dir + "Level_1InGame.dbx")[..40]);
+        Assert.ThrowsAny<IOException>(() => new DBXReader_LevelInGame(dir, "Court.dbx"));
     }
 
     [Fact]
@@ -113,5 +124,100 @@ public class RulesTests
 
         input.Update(0, new KeyboardState(Keys.P), new GamePadState());
         Assert.True(input.IsPauseGame(PlayerIndex.One));
+    }
+
+    [Fact]
+    public void MathH_SegmentsSurLaMemeLigneEtCercleDansLeRectangle()
+    {
+        // Deux segments verticaux sur x = 1, l'un loin au-dessus de l'autre : pas de contact.
+        Assert.False(MathH.Intersects_bool(new Vector2(1, 0), new Vector2(1, 2), new Vector2(1, 5), new Vector2(1, 8)));
+        Assert.Equal(Vector2.Zero, MathH.Intersects(new Vector2(1, 0), new Vector2(1, 2), new Vector2(1, 5), new Vector2(1, 8)));
+        Assert.False(MathH.IntersectsLineToRectangle_bool(new RectangleF(1, 0, 2, 2), new Vector2(1, 5), new Vector2(1, 8)));
+
+        // Sur la même ligne, le second donné de droite à gauche : ils se chevauchent de 5 à 10.
+        Assert.True(MathH.Intersects_bool(new Vector2(0, 0), new Vector2(10, 0), new Vector2(15, 0), new Vector2(5, 0)));
+        Assert.Equal(new Vector2(5, 0), MathH.Intersects(new Vector2(0, 0), new Vector2(10, 0), new Vector2(15, 0), new Vector2(5, 0)));
+
+        Assert.True(MathH.CircleRectangleCollide(new Vector2(1, 1), 0.5f, new RectangleF(0, 0, 2, 2)));
+    }
+
+    [Fact]
+    public void Hero_RectangleDeCollisionCentreSurLaPosition()
+    {
+        Hero alex = new Hero(new Vector2(3, 4));
+        RectangleF rect = alex.calculerHeroColRect();
+        Assert.Equal(-3f, rect.X + rect.Width / 2, 4);
+        Assert.Equal(-4f - Hero.PIED_SIZE / 2, rect.Y + rect.Height / 2, 4);
+    }
+
+    [Fact]
+    public void TempsDeNiveau_CentiemesSurDeuxChiffres()
+    {
+        GameLevel level = (GameLevel)RuntimeHelpers.GetUninitializedObject(typeof(GameLevel));
+        MethodInfo getScoreString = typeof(GameLevel).GetMethod("getScoreString", BindingFlags.NonPublic | BindingFlags.Instance);
+        Assert.Equal("1.05", getScoreString.Invoke(level, new object[] { 63 }));
+        Assert.Equal("1.00", getScoreString.Invoke(level, new object[] { 60 }));
+    }
+
+    [Fact]
+    public void OptimizedCube_UneFaceCacheePuisMontree()
+    {
+        OptimizedCube cube = new OptimizedCube(OptimizedCube.SETUP[0], Vector3.One, Vector3.Zero);
+        cube.ChangeCubeIDTop(1);
+        Assert.Equal(6, cube._verticesOther.Length);
+        cube.ChangeCubeIDTop(-1);
+        Assert.Empty(cube._verticesOther);
+
+        OptimizedCube32 cube32 = new OptimizedCube32(OptimizedCube32.SETUP[0], Vector3.One, Vector3.Zero, 0, -1, -1, -1, -1);
+        cube32.ChangeCubeIDLeft(1);
+        Assert.Equal(6, cube32._verticesOther.Length);
+    }
+
+    [Fact]
+    public void Identifiants_EgauxParLeursValeurs()
+    {
+        Pen pen = new Pen("p", new List<Pen.PenBlockItem>(), true);
+        HashSet<object> actions = new HashSet<object>
+        {
+            new PenActionIdentifier(1, 2, 3, 0, 5, pen, 1, 1, 1, 1, 1, false),
+            new PaintActionIdentifier(1, 2, 3, 0, 1, 1, 1, 1, 1),
+            new ModelActionIdentifier(1, 2, 3, 0, 5, null, true),
+        };
+        Assert.Contains(new PenActionIdentifier(1, 2, 3, 0, 5, pen, 1, 1, 1, 1, 1, false), actions);
+        Assert.Contains(new PaintActionIdentifier(1, 2, 3, 0, 1, 1, 1, 1, 1), actions);
+        Assert.Contains(new ModelActionIdentifier(1, 2, 3, 0, 5, null, true), actions);
+        Assert.DoesNotContain(new PaintActionIdentifier(1, 2, 3, 1, 1, 1, 1, 1, 1), actions);
+    }
+
+    [Fact]
+    public void BlockMatrix_DeuxMoitiesCompletesEtCaseVideSansFace()
+    {
+        CubeInfo[,,] level = new CubeInfo[4, 3, 2];
+        for (int x = 0; x < 4; x++)
+            for (int y = 0; y < 3; y++)
+                for (int z = 0; z < 2; z++)
+                    level[x, y, z] = new CubeInfo(-1);
+        level[1, 2, 1] = new CubeInfo(BlockMatrix.CID_GRIS);
+        level[3, 2, 1] = new CubeInfo(BlockMatrix.CID_GRIS);
+
+        BlockMatrix moitie1 = new BlockMatrix(level, false, 0, BlockMatrix.FLAG_PART1OF2);
+        BlockMatrix moitie2 = new BlockMatrix(level, false, 0, BlockMatrix.FLAG_PART2OF2);
+        Assert.True(moitie1.matrix[1, 2, 1].existe);
+        Assert.True(moitie2.matrix[1, 2, 1].existe);
+
+        // Peindre une case vide ne la remplit pas.
+        moitie1.PaintSide(0, 0, 0, BlockMatrix.IDX_DRAW_FRONT, 3);
+        Assert.False(moitie1.matrix[0, 0, 0].existe);
+
+        CubeInfo32[,,] matrix32 = new CubeInfo32[4, 2, BlockMatrix32.M_SIZE_Z];
+        for (int x = 0; x < 4; x++)
+            for (int y = 0; y < 2; y++)
+                for (int z = 0; z < BlockMatrix32.M_SIZE_Z; z++)
+                    matrix32[x, y, z] = new CubeInfo32(-1);
+        matrix32[0, 0, 0] = new CubeInfo32(1);
+        BlockMatrix32 bloc32 = new BlockMatrix32(matrix32, false, 0, false);
+        bloc32.PaintSide(1, 0, 0, BlockMatrix32.IDX_DRAW_FRONT, 7);
+        Assert.False(bloc32.matrix[1, 0, 0].existe);
+        Assert.Equal(1, bloc32.lst[0].idxFront);
     }
 }
