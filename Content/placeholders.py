@@ -28,6 +28,7 @@ TEXTURES = {
     'm/MenuTrialOverBulldozer': FULL + ((50, 40, 20, 255),),
     'm/ButtonA': (100, 100, (60, 180, 60, 255)),
     'm/KB_Tab': (64, 32, (220, 220, 220, 255)),
+    'm/KB_Enter': (64, 32, (220, 220, 220, 255)),
     'm/menuPressStartEN': FULL + ((30, 60, 120, 255),),
     'm/menuPrincipal': FULL + ((30, 90, 60, 255),),
     'm/menuPlayEN': (300, 50, (240, 240, 240, 255)),

@@ -27,6 +27,7 @@ public class IntroScreen : GameScreen
         {
             ContentManager content = new ContentManager(XNAGame.GameInst.Services, XNAGame.CONTENTNAME);
             XNAGame.GameInst.texKB_Tab = content.Load<Texture2D>(@"m//KB_Tab");
+            XNAGame.GameInst.texKB_Enter = content.Load<Texture2D>(@"m//KB_Enter");
         }
 
         OpenStorage(playerIndex);
