@@ -174,6 +174,16 @@ public class RulesTests
     }
 
     [Fact]
+    public void BatchSansTri_CopieLesCubesQuIlACompte()
+    {
+        OptimizedCube cube = new OptimizedCube(OptimizedCube.SETUP[0], Vector3.One, Vector3.Zero);
+        List<OptimizedCube> cubes = new List<OptimizedCube>();
+        for (int i = 0; i <= 200000; i++)
+            cubes.Add(cube);
+        Assert.Equal(200000 * 6, new BatchCubeDrawManager_NoSort(cubes, null).nbVertices);
+    }
+
+    [Fact]
     public void Identifiants_EgauxParLeursValeurs()
     {
         Pen pen = new Pen("p", new List<Pen.PenBlockItem>(), true);
@@ -189,14 +199,21 @@ public class RulesTests
         Assert.DoesNotContain(new PaintActionIdentifier(1, 2, 3, 1, 1, 1, 1, 1, 1), actions);
     }
 
+    // Une matrice de niveau sans cube.
+    internal static CubeInfo[,,] Vide(int sizeX, int sizeY, int sizeZ)
+    {
+        CubeInfo[,,] level = new CubeInfo[sizeX, sizeY, sizeZ];
+        for (int x = 0; x < sizeX; x++)
+            for (int y = 0; y < sizeY; y++)
+                for (int z = 0; z < sizeZ; z++)
+                    level[x, y, z] = new CubeInfo(-1);
+        return level;
+    }
+
     [Fact]
     public void BlockMatrix_DeuxMoitiesCompletesEtCaseVideSansFace()
     {
-        CubeInfo[,,] level = new CubeInfo[4, 3, 2];
-        for (int x = 0; x < 4; x++)
-            for (int y = 0; y < 3; y++)
-                for (int z = 0; z < 2; z++)
-                    level[x, y, z] = new CubeInfo(-1);
+        CubeInfo[,,] level = Vide(4, 3, 2);
         level[1, 2, 1] = new CubeInfo(BlockMatrix.CID_GRIS);
         level[3, 2, 1] = new CubeInfo(BlockMatrix.CID_GRIS);
 
@@ -219,5 +236,71 @@ public class RulesTests
         bloc32.PaintSide(1, 0, 0, BlockMatrix32.IDX_DRAW_FRONT, 7);
         Assert.False(bloc32.matrix[1, 0, 0].existe);
         Assert.Equal(1, bloc32.lst[0].idxFront);
+    }
+}
+
+// Les règles qui demandent le jeu ouvert (son, modèles, dossier du contenu).
+[Collection("Jeu")]
+public class RulesInGameTests
+{
+    readonly GameFixture g;
+
+    public RulesInGameTests(GameFixture fixture)
+    {
+        g = fixture;
+    }
+
+    static Model UnCube(string name)
+    {
+        return new Model(name, new List<Model.ModelBlockItem> { new Model.ModelBlockItem(0, 0, 0, 1, 1, 1, 1, 1) }, true);
+    }
+
+    [Fact]
+    public void EditorData_LesModelesSauvesSontRelus()
+    {
+        string dir = Directory.CreateTempSubdirectory().FullName;
+        EditorData editor = new EditorData(dir);
+        editor.AddModel(UnCube("essai"));
+        try
+        {
+            editor.Save();
+            Assert.Contains(new EditorData(dir).Models, m => m.name == "essai");
+        }
+        finally
+        {
+            editor.Models.RemoveAll(m => m.name == "essai");
+            editor.Save();
+        }
+    }
+
+    [Fact]
+    public void EnnScie_VersLaDroiteTrouveSonDepart()
+    {
+        CubeInfo[,,] level = RulesTests.Vide(8, 3, 3);
+        level[5, 1, 1].rightCID = 4700;
+        level[2, 1, 1].rightCID = 4710;
+
+        g.Game.editorData.EnnModel_Scie = UnCube("Enn_Scie");
+        EnnScie scie = new EnnScie(g.Game.cubeTexture, new Vector3(5, 1, 1), level);
+        scie.Unload();
+        g.Game.editorData.EnnModel_Scie = null;
+
+        Assert.Equal(new Vector3(2, 1, 1), scie.PositionStart);
+        Assert.False(level[2, 1, 1].existe);
+        Assert.Equal(3, scie.rayon);
+    }
+
+    // Les écrans que le menu n'ouvre pas : leur première image et leur déchargement.
+    [Fact]
+    public void ChoixDuNiveauEtGalerie_DessinesPuisDecharges()
+    {
+        if (g.Top is IntroScreen)
+            g.Press(Keys.Enter);
+        foreach (GameScreen ecran in new GameScreen[] { new Flappy_Wrecker.PlayLevelSelectMenuScreen(1, null), new GalleryScreen(1) })
+        {
+            g.Screens.AddScreen(ecran, PlayerIndex.One);
+            g.Frame();
+            g.Screens.RemoveScreen(ecran);
+        }
     }
 }
