@@ -52,7 +52,7 @@ public class BirdHero
 
             XNAGame.GameInst.AudioManager.PlayDie();
             XNAGame.GameInst.CurrentGameLevel._bigRedParticleManager.AddHeroDeathParticles(new Vector3(-m_currentPos.X, m_currentPos.Y, 5), 2);
-            XNAGame.GameInst.CurrentGameLevel.shake = DEATH_PARTICLE_SPEED1;
+            XNAGame.GameInst.CurrentGameLevel.shake = 1.5f;
         }
     }
 
@@ -100,10 +100,10 @@ public class BirdHero
         if (m_currentYVelocity < -.5f)
             m_currentYVelocity = -.5f;
 
-        if (m_currentPos.Y < 2.25f)
+        if (m_currentPos.Y < EnnTuyau.MIN_Y)
             Die();
 
-        if (m_currentPos.Y > 12.5f) m_currentPos.Y = 12.5f;
+        if (m_currentPos.Y > EnnTuyau.MAX_Y) m_currentPos.Y = EnnTuyau.MAX_Y;
     }
 
     // Le contour de collision de l'oiseau, à sa position et sa rotation.
@@ -114,7 +114,7 @@ public class BirdHero
         for (int i = 0; i < lstCol.Count; i++)
         {
             Vector2 o = EnnBirdRessource.Instance.originColListFlipped[i];
-            Vector2 v = new Vector2((float)(o.Y * (float)Math.Cos(o.X+rotation)), (float)(o.Y * (float)Math.Sin(o.X+rotation)));
+            Vector2 v = new Vector2(o.Y * (float)Math.Cos(o.X+rotation), o.Y * (float)Math.Sin(o.X+rotation));
             lstCol[i] = (v + origin);
         }
     }
@@ -126,7 +126,7 @@ public class BirdHero
     {
         int frame = (int)visualFrameNum % 2;
         float rotation = -m_currentYVelocity * 2;
-        EnnBirdRessource.Instance.Draw(device, cubeEffect, view, projection, 3, (int)frame, new Vector3(m_currentPos.X, m_currentPos.Y, 5), rotation, true);
+        EnnBirdRessource.Instance.Draw(device, cubeEffect, view, projection, EnnBird.COLOR_3, frame, new Vector3(m_currentPos.X, m_currentPos.Y, 5), rotation, true);
     }
 
 

@@ -98,8 +98,8 @@ public class EndOfLevelManager
             float difX = ETAPE1_MODEL_FINAL_X - etape1_modelX;
             float difY = ETAPE1_MODEL_FINAL_Y - etape1_modelY;
 
-            ModelPositionCore.X = etape1_modelX + difX * (frameNum / ETAPE1_MODEL_FINAL_X);
-            ModelPositionCore.Y = etape1_modelY + difY * (frameNum / ETAPE1_MODEL_FINAL_X);
+            ModelPositionCore.X = etape1_modelX + difX * (frameNum / 50f);
+            ModelPositionCore.Y = etape1_modelY + difY * (frameNum / 50f);
 
             CameraPositionCore.X = ModelPositionCore.X;
             CameraPositionCore.Y = ModelPositionCore.Y;
@@ -116,7 +116,7 @@ public class EndOfLevelManager
             else
             {
                 float dif = ETAPE3_CAMERA_Z - ETAPE0_CAMERA_Z;
-                CameraPositionCore.Z = (ETAPE0_CAMERA_Z + 50) + dif * (frameNum / ETAPE1_MODEL_FINAL_X);
+                CameraPositionCore.Z = (ETAPE0_CAMERA_Z + 50) + dif * (frameNum / 50f);
             }
         }
         if (etape == 3)
@@ -190,7 +190,7 @@ public class EndOfLevelManager
 
         if (etape == 0)
         {
-            float angle = frameNum / ETAPE1_MODEL_FINAL_X * MathH.PI * 2;
+            float angle = frameNum / 50f * MathH.PI * 2;
             float amp = ((25 - (Math.Abs(25 - frameNum))) / 25f) * 10;
             CameraPosition.X += (float)Math.Cos(angle) * amp;
             CameraPosition.Y += (float)Math.Sin(angle) * amp;

@@ -61,7 +61,7 @@ public class EnnBirdRessource
         List<Vector2> retour = new List<Vector2>();
 
         OptimizedModelMatrix matricule = new OptimizedModelMatrix(XNAGame.GameInst.editorData.EnnBird_11);
-        List<OptimizedCube> list = matricule.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, new Vector3(0, 0, 0));
+        List<OptimizedCube> list = matricule.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, new Vector3(0, 0, 0));
 
         foreach (OptimizedCube cube in list)
         {
@@ -88,7 +88,7 @@ public class EnnBirdRessource
     private List<OptimizedCube> ConstructCube(Model model)
     {
         OptimizedModelMatrix matricule = new OptimizedModelMatrix(model);
-        List<OptimizedCube> lst = matricule.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, new Vector3(0, 0, 0));
+        List<OptimizedCube> lst = matricule.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, new Vector3(0, 0, 0));
         return lst;
     }
 

@@ -104,15 +104,15 @@ public class EnnLanceRocket {
 	private void ConstructCube() {
 		Model currentModel = XNAGame.GameInst.editorData.Enn_LanceRocket;
 		OptimizedModelMatrix omm = new OptimizedModelMatrix(currentModel);
-		Vector3 sizeLocal = new Vector3(0.13f, 0.13f, 0.13f);
-		lst = omm.GenererListeCubeOptimize(OptimizedCube.SETUP[0], sizeLocal, new Vector3(0, 0, 0));
+		Vector3 sizeLocal = new Vector3(SCALING, SCALING, SCALING);
+		lst = omm.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], sizeLocal, new Vector3(0, 0, 0));
 	}
 
 	private void ConstructCubeAttache() {
 		Model currentModel = XNAGame.GameInst.editorData.Enn_LanceRocket_Attache;
 		OptimizedModelMatrix omm = new OptimizedModelMatrix(currentModel);
-		Vector3 sizeLocal = new Vector3(0.13f, 0.13f, 0.13f);
-		lstAttache = omm.GenererListeCubeOptimize(OptimizedCube.SETUP[0], sizeLocal, new Vector3(0, 0, 0));
+		Vector3 sizeLocal = new Vector3(SCALING, SCALING, SCALING);
+		lstAttache = omm.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], sizeLocal, new Vector3(0, 0, 0));
 	}
 
 	public void Draw(GraphicsDevice device, BasicEffect cubeEffect, Matrix view, Matrix projection) {

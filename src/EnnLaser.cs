@@ -71,7 +71,7 @@ public class EnnLaser
 		this.startPosition = startPosition;
 		this.travelDirection = travelDirection;
 		this.endPosition = startPosition;
-		while (!matrix[(int)endPosition.X, (int)endPosition.Y, 5].existe)
+		while (!matrix[(int)endPosition.X, (int)endPosition.Y, BlockMatrix.ACTION_Z].existe)
 		{
 			endPosition += travelDirection;
 		}
@@ -215,11 +215,11 @@ public class EnnLaser
 		{
 			if (j % 2 == 0)
 			{
-				lst1.AddRange(optMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, new Vector3(0, j, 0)));
+				lst1.AddRange(optMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, new Vector3(0, j, 0)));
 			}
 			else
 			{
-				lst2.AddRange(optMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, new Vector3(0, j, 0)));
+				lst2.AddRange(optMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, new Vector3(0, j, 0)));
 			}
 		}
 		
@@ -229,19 +229,19 @@ public class EnnLaser
 
 		m = XNAGame.GameInst.editorData.Enn_LaserBase_On;
 		optMatrix = new OptimizedModelMatrix(m);
-		lstBaseOn.AddRange(optMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, new Vector3(0, -topHalfY, 0)));
+		lstBaseOn.AddRange(optMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, new Vector3(0, -topHalfY, 0)));
 		m = m.CreateFlipY();
 		optMatrix = new OptimizedModelMatrix(m);
 		optMatrix.CalculerOmbres();
-		lstBaseOn.AddRange(optMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, new Vector3(0, (endPosition - startPosition).Length() + offTopLaserHalfY, 0)));
+		lstBaseOn.AddRange(optMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, new Vector3(0, (endPosition - startPosition).Length() + offTopLaserHalfY, 0)));
 
 		m = XNAGame.GameInst.editorData.Enn_LaserBase_Off;
 		optMatrix = new OptimizedModelMatrix(m);
-		lstBaseOff.AddRange(optMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, new Vector3(0, -topHalfY, 0)));
+		lstBaseOff.AddRange(optMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, new Vector3(0, -topHalfY, 0)));
 		m = m.CreateFlipY();
 		optMatrix = new OptimizedModelMatrix(m);
 		optMatrix.CalculerOmbres();
-		lstBaseOff.AddRange(optMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, new Vector3(0, (endPosition - startPosition).Length() + offTopLaserHalfY, 0)));
+		lstBaseOff.AddRange(optMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, new Vector3(0, (endPosition - startPosition).Length() + offTopLaserHalfY, 0)));
 	}
 	
     public void Draw(GraphicsDevice device, BasicEffect cubeEffect, Matrix view, Matrix projection)

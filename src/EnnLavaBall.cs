@@ -67,41 +67,41 @@ public class EnnLavaBall
         else if (matrix[px, py, pz].frontCID == 4765)
             offSetRad = 11f * spearOffset;
 
-        if (matrix[px, py, pz].leftCID >= 4700)
+        if (matrix[px, py, pz].leftCID >= modConst.IDXSPECIALOFFSET)
         {
             for (int i = px + 1; i <= matrix.GetUpperBound(0) && PositionStart == Vector3.Zero; i++)
             {
-                if (matrix[i, py, pz].leftCID >= 4700)
+                if (matrix[i, py, pz].leftCID >= modConst.IDXSPECIALOFFSET)
                 {
                     PositionStart = new Vector3(i, py, pz);
                 }
             }
         }
-        else if (matrix[px, py, pz].topCID >= 4700)
+        else if (matrix[px, py, pz].topCID >= modConst.IDXSPECIALOFFSET)
         {
             for (int i = py - 1; i >= 0 && PositionStart == Vector3.Zero; i--)
             {
-                if (matrix[px, i, pz].topCID >= 4700)
+                if (matrix[px, i, pz].topCID >= modConst.IDXSPECIALOFFSET)
                 {
                     PositionStart = new Vector3(px, i, pz);
                 }
             }
         }
-        else if (matrix[px, py, pz].rightCID >= 4700)
+        else if (matrix[px, py, pz].rightCID >= modConst.IDXSPECIALOFFSET)
         {
             for (int i = px - 1; i >= 0 && PositionStart == Vector3.Zero; i--)
             {
-                if (matrix[i, py, pz].rightCID >= 4700)
+                if (matrix[i, py, pz].rightCID >= modConst.IDXSPECIALOFFSET)
                 {
                     PositionStart = new Vector3(i, py, pz);
                 }
             }
         }
-        else if (matrix[px, py, pz].bottomCID >= 4700)
+        else if (matrix[px, py, pz].bottomCID >= modConst.IDXSPECIALOFFSET)
         {
             for (int i = py + 1; i <= matrix.GetUpperBound(1) && PositionStart == Vector3.Zero; i++)
             {
-                if (matrix[px, i, pz].bottomCID >= 4700)
+                if (matrix[px, i, pz].bottomCID >= modConst.IDXSPECIALOFFSET)
                 {
                     PositionStart = new Vector3(px, i, pz);
                 }
@@ -154,14 +154,14 @@ public class EnnLavaBall
         frameNum++;
         cycleRad = MathH.radTo02PIRange(offSetRad + ((float)frameNum / (float)timePerCycle) * MathH.PI * 2f);
 
-        if (Math.Sin((double)cycleRad) < 0.0)
+        if (Math.Sin(cycleRad) < 0.0)
         {
             float rad = MathH.radTo02PIRange(frameNum / (float)(timePerCycle * 0.2f) * MathH.PI * 2f);
-            Position = PositionStart + miniAmplitude * (float)Math.Sin((double)rad);
+            Position = PositionStart + miniAmplitude * (float)Math.Sin(rad);
         }
         else
         {
-            Position = PositionStart + amplitude * (float)Math.Sin((double)cycleRad);
+            Position = PositionStart + amplitude * (float)Math.Sin(cycleRad);
         }
 
         Active = cycleRad <= Math.PI;
@@ -189,7 +189,7 @@ public class EnnLavaBall
 
         OptimizedModelMatrix mm = new OptimizedModelMatrix(model);
         Vector3 scale = new Vector3(0.25f / 2, 0.25f / 2, 0.25f / 2);
-        lst = mm.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scale, new Vector3(0, 0, 0));
+        lst = mm.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scale, new Vector3(0, 0, 0));
     }
 
     public void Draw(GraphicsDevice device, BasicEffect cubeEffect, Matrix view, Matrix projection)

@@ -170,10 +170,9 @@ public class EnnPicSector
     private void AddModelCubes(int x, int y)
     {
         Model pic = XNAGame.GameInst.editorData.EnnModel_Pic;
-        OptimizedModelMatrix m33;
-        m33 = new OptimizedModelMatrix(pic);
+        OptimizedModelMatrix picMatrix = new OptimizedModelMatrix(pic);
         Vector3 scale = new Vector3(0.9090909f, 0.9090909f, 1);
-        lst.AddRange(m33.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scale, new Vector3(x + (1 - scale.X) * 0.5f, y + (1 - scale.Y) * 0.5f, 10)));
+        lst.AddRange(picMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scale, new Vector3(x + (1 - scale.X) * 0.5f, y + (1 - scale.Y) * 0.5f, 10)));
     }
 
     public void Draw(GraphicsDevice device, BasicEffect cubeEffect, Matrix view, Matrix projection)

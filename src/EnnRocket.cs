@@ -146,8 +146,8 @@ public class EnnRocket
                     float distRad = MathH.DistanceToRadiant(deplX, deplY);
                     rot = MathH.ConvergeToRad(rot, distRad, TURN_SPEED);
                 }
-                    Position.X += (float)SPEED * (float)Math.Cos(rot);
-                    Position.Y += (float)SPEED * (float)Math.Sin(rot);
+                    Position.X += SPEED * (float)Math.Cos(rot);
+                    Position.Y += SPEED * (float)Math.Sin(rot);
                 
 
                 Vector3 forward = new Vector3((float)Math.Cos(rot), (float)Math.Sin(rot), 0);
@@ -172,14 +172,14 @@ public class EnnRocket
 
                 float detecRange = 0.1f;
 
-                int cid1 = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX((int)(Position.X - detecRange), (int)(Position.Y - detecRange), 5).frontCID;
-                int cid2 = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX((int)(Position.X - detecRange), (int)(Position.Y + detecRange), 5).frontCID;
-                int cid3 = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX((int)(Position.X + detecRange), (int)(Position.Y - detecRange), 5).frontCID;
-                int cid4 = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX((int)(Position.X + detecRange), (int)(Position.Y + detecRange), 5).frontCID;
+                int cid1 = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX((int)(Position.X - detecRange), (int)(Position.Y - detecRange), BlockMatrix.ACTION_Z).frontCID;
+                int cid2 = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX((int)(Position.X - detecRange), (int)(Position.Y + detecRange), BlockMatrix.ACTION_Z).frontCID;
+                int cid3 = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX((int)(Position.X + detecRange), (int)(Position.Y - detecRange), BlockMatrix.ACTION_Z).frontCID;
+                int cid4 = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX((int)(Position.X + detecRange), (int)(Position.Y + detecRange), BlockMatrix.ACTION_Z).frontCID;
 
                 if (cid1 != -1 || cid2 != -1 || cid3 != -1 || cid4 != -1)
                 {
-                    XNAGame.GameInst.CurrentGameLevel._yellowParticleManager.AddPowerUpPickupParticles(Position, 0.75f);
+                    XNAGame.GameInst.CurrentGameLevel._yellowParticleManager.AddPowerUpPickupParticles(Position, ParticleManager.PARTICLESPEED_ENNROCKETEXPLOSION);
                     Exploded = true;
                     Active = false;
                     seiFly.Stop();
@@ -189,7 +189,7 @@ public class EnnRocket
                 }
                 else if (flyTime >= 300)
                 {
-                    XNAGame.GameInst.CurrentGameLevel._yellowParticleManager.AddPowerUpPickupParticles(Position, 0.75f);
+                    XNAGame.GameInst.CurrentGameLevel._yellowParticleManager.AddPowerUpPickupParticles(Position, ParticleManager.PARTICLESPEED_ENNROCKETEXPLOSION);
                     Exploded = true;
                     Active = false;
                     seiFly.Stop();
@@ -203,7 +203,7 @@ public class EnnRocket
             #region COLLISION
 
             Vector2 fuseExt = new Vector2(Position.X + 0.4f * (float)Math.Cos(rot + MathH.PI), Position.Y + 0.4f * (float)Math.Sin(rot + MathH.PI));
-            Vector2 rightExt = new Vector2(Position.X + SPEED_FAST * (float)Math.Cos(rot), Position.Y + SPEED_FAST * (float)Math.Sin(rot));
+            Vector2 rightExt = new Vector2(Position.X + 0.3f * (float)Math.Cos(rot), Position.Y + 0.3f * (float)Math.Sin(rot));
             if (!hero.m_isDying && MathH.IntersectsLineToRectangle_bool(heroRect, fuseExt, rightExt))
             {
                 hero.Die();
@@ -235,12 +235,12 @@ public class EnnRocket
         {
             m = XNAGame.GameInst.editorData.EnnModel_Rocket;
         }
-        OptimizedModelMatrix optMmatrix = new OptimizedModelMatrix(m); ;
+        OptimizedModelMatrix optMmatrix = new OptimizedModelMatrix(m);
            
         
 
         Vector3 scale = new Vector3(0.125f, 0.125f, 0.125f);
-        lst = optMmatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scale, new Vector3(0, 0, 0));
+        lst = optMmatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scale, new Vector3(0, 0, 0));
     }
     #endregion
     #region Draw

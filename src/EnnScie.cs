@@ -47,44 +47,44 @@ public class EnnScie
 
         int x = (int)positionEnd.X, y = (int)positionEnd.Y, z = (int)positionEnd.Z;
         // left
-        if (matrix[x, y, z].leftCID >= 4700)
+        if (matrix[x, y, z].leftCID >= modConst.IDXSPECIALOFFSET)
         {
             for (int i = x + 1; i <= matrix.GetUpperBound(0) && PositionStart == Vector3.Zero; i++)
                 {
-                    if (matrix[i, y, z].leftCID >= 4700)
+                    if (matrix[i, y, z].leftCID >= modConst.IDXSPECIALOFFSET)
                     {
                         PositionStart = new Vector3(i, y, z);
                     }
                 }
         }
         // up
-        else if (matrix[x, y, z].topCID >= 4700)
+        else if (matrix[x, y, z].topCID >= modConst.IDXSPECIALOFFSET)
         {
             for (int i = y - 1; i >= 0 && PositionStart == Vector3.Zero; i--)
             {
-                if (matrix[x, i, z].topCID >= 4700)
+                if (matrix[x, i, z].topCID >= modConst.IDXSPECIALOFFSET)
                 {
                     PositionStart = new Vector3(x, i, z);
                 }
             }
         }
         // right
-        else if (matrix[x, y, z].rightCID >= 4700)
+        else if (matrix[x, y, z].rightCID >= modConst.IDXSPECIALOFFSET)
         {
             for (int i = x - 1; i >= 0 && PositionStart == Vector3.Zero; i--)
             {
-                if (matrix[i, y, z].rightCID >= 4700)
+                if (matrix[i, y, z].rightCID >= modConst.IDXSPECIALOFFSET)
                 {
                     PositionStart = new Vector3(i, y, z);
                 }
             }
         }
         // down
-        else if (matrix[x, y, z].bottomCID >= 4700)
+        else if (matrix[x, y, z].bottomCID >= modConst.IDXSPECIALOFFSET)
         {
             for (int i = y + 1; i <= matrix.GetUpperBound(1) && PositionStart == Vector3.Zero; i++)
             {
-                if (matrix[x, i, z].bottomCID >= 4700)
+                if (matrix[x, i, z].bottomCID >= modConst.IDXSPECIALOFFSET)
                 {
                     PositionStart = new Vector3(x, i, z);
                 }
@@ -154,7 +154,7 @@ public class EnnScie
     public bool gererCollision(HeroManager hero, RectangleF heroRect)
     {
         frameNum++;
-        cycleRad = MathH.radTo02PIRange(((float)frameNum / timePerCycle) * MathH.PI * (2));
+        cycleRad = MathH.radTo02PIRange(((float)frameNum / timePerCycle) * MathH.PI * 2);
         Vector3 heroPos = new Vector3(-hero.m_currentPos.X, -hero.m_currentPos.Y, 5);
         float diff, panDiff;
         // Respatialize the sound
@@ -195,17 +195,15 @@ public class EnnScie
     {
         Model model = XNAGame.GameInst.editorData.EnnModel_Scie;
         OptimizedModelMatrix m = new OptimizedModelMatrix(model);
-        Vector3 hitSize = new Vector3(scaling, scaling, 0.15f);
-        lst = m.GenererListeCubeOptimize(OptimizedCube.SETUP[0], hitSize, new Vector3(0, 0, 0));
+        Vector3 scale = new Vector3(scaling, scaling, 0.15f);
+        lst = m.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scale, new Vector3(0, 0, 0));
     }
     
     public void Draw(GraphicsDevice device, BasicEffect cubeEffect, Matrix view, Matrix projection)
     {
         if (drawScie)
         {
-            Matrix outworld;
-            outworld = Matrix.CreateRotationZ(-cycleRad) * Matrix.CreateTranslation(Position);
-            cubeEffect.World = outworld;
+            cubeEffect.World = Matrix.CreateRotationZ(-cycleRad) * Matrix.CreateTranslation(Position);
             m_drawManager.Draw(device, cubeEffect, view, projection);
             cubeEffect.World = Matrix.Identity;
         }

@@ -32,7 +32,7 @@ public class EnnTuyau
         this.CenterPosition = CenterPosition;
 
         // determine size of the opening
-        if(XNAGame.GameInst.CurrentGameLevel.m_hero.HeroType == 3)
+        if(XNAGame.GameInst.CurrentGameLevel.m_hero.HeroType == HeroManager.HEROTYPE_ALEX)
         {
             OpeningSize = (5f - (float)Math.Sqrt(CenterPosition.X) / 10);
         }
@@ -45,8 +45,6 @@ public class EnnTuyau
 
         tuyauHautPosition = new Vector3(-CenterPosition.X, CenterPosition.Y + (OpeningSize * 0.5f), 5);
         tuyauBasPosition = new Vector3(-CenterPosition.X, CenterPosition.Y - (OpeningSize * 0.5f), 5);
-
-        float scaleFactor = EnnTuyauRessource.Instance.scaling.X;
 
         rectHaut = new RectangleF(
             tuyauHautPosition.X + (EnnTuyauRessource.Instance.originColRectHaut.X ),

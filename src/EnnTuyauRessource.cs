@@ -63,7 +63,7 @@ public class EnnTuyauRessource
         Model model = XNAGame.GameInst.editorData.Enn_Tuyau_Haut;
 
         OptimizedModelMatrix matricule = new OptimizedModelMatrix(model);
-        lstHaut = matricule.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, new Vector3(0, 0, 0));
+        lstHaut = matricule.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, new Vector3(0, 0, 0));
 
     }
 
@@ -72,7 +72,7 @@ public class EnnTuyauRessource
         Model model = XNAGame.GameInst.editorData.Enn_Tuyau_Bas;
 
         OptimizedModelMatrix matricule = new OptimizedModelMatrix(model);
-        lstBas = matricule.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, new Vector3(0, 0, 0));
+        lstBas = matricule.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, new Vector3(0, 0, 0));
 
     }
     public void Draw(GraphicsDevice device, BasicEffect cubeEffect, Matrix view, Matrix projection, Vector3 tuyauHaut, Vector3 tuyauBas, bool drawHaut, bool drawBas)

@@ -67,7 +67,7 @@ public class EnnWind
     private Vector3 pTest2;
     private Vector3 pTest3;
 
-    private bool drawScie = true;
+    private bool drawWind = true;
 
     private int inactiveFrameCount;
 
@@ -82,7 +82,7 @@ public class EnnWind
         int j = (int)PositionCenter.Y;
         int k = (int)E_CubeType.OBJECT_CUBE_START_INDEX;
         rayon = 2.5f;
-        if (matrix[i, j, k].leftCID >= 4700)
+        if (matrix[i, j, k].leftCID >= modConst.IDXSPECIALOFFSET)
         {
             int a=i;
             int nb = 0;
@@ -113,7 +113,7 @@ public class EnnWind
 
             dxMult = 1.0f;dyMult = 0.0f;
         }
-        else if (matrix[i, j, k].topCID >= 4700)
+        else if (matrix[i, j, k].topCID >= modConst.IDXSPECIALOFFSET)
         {
             int a = j;
             int nb = 0;
@@ -142,7 +142,7 @@ public class EnnWind
 
             dxMult = 0.0f; dyMult = 1.0f;
         }
-        else if (matrix[i, j, k].rightCID >= 4700)
+        else if (matrix[i, j, k].rightCID >= modConst.IDXSPECIALOFFSET)
         {
             int a = i;
             int nb = 0;
@@ -172,7 +172,7 @@ public class EnnWind
 
             dxMult = 1.0f; dyMult = 0.0f;
         }
-        else if (matrix[i, j, k].bottomCID >= 4700)
+        else if (matrix[i, j, k].bottomCID >= modConst.IDXSPECIALOFFSET)
         {
             int a = j;
             int nb = 0;
@@ -293,15 +293,15 @@ public class EnnWind
         if (dC < 0) dC = 0;
         if (seiNoise != null)
         {
-            if ((dC > 20))
+            if (dC > 20)
             {
-                drawScie = false;
+                drawWind = false;
                 if (seiNoise.State == SoundState.Playing)
                     seiNoise.Pause();
             }
             else
             {    
-                drawScie = true;
+                drawWind = true;
                 seiNoise.Volume = MathH.clamp((1.0f - (dC / 20.0f)) * .25f, 0, .25f);
                 noiseEmitter.Position = heroVector;
                 float dx = heroVector.X - noisePosition.X;
@@ -369,17 +369,17 @@ public class EnnWind
 
     private void ConstructCube()
     {
-        Model m_ModelScie = XNAGame.GameInst.editorData.EnnModel_Scie;
+        Model model = XNAGame.GameInst.editorData.EnnModel_Scie;
 
-        OptimizedModelMatrix gameModel = new OptimizedModelMatrix(m_ModelScie);
+        OptimizedModelMatrix modelMatrix = new OptimizedModelMatrix(model);
 
         Vector3 scale = new Vector3(scaling, scaling, .15f);
-        lst = gameModel.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scale, new Vector3(0, 0, 0));
+        lst = modelMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scale, new Vector3(0, 0, 0));
     }
 
     public void Draw(GraphicsDevice device, BasicEffect cubeEffect, Matrix view, Matrix projection)
     {
-        if (drawScie)
+        if (drawWind)
         {
             Matrix wor = Matrix.Identity;
             if (Direction.X > 0)

@@ -131,7 +131,7 @@ public class GameLevel
         m_levelNum = levelNum;
 
         if (content == null)
-            content = new ContentManager(((GameComponent)XNAGame.GameInst.screenManager).Game.Services, "CC");
+            content = new ContentManager(XNAGame.GameInst.screenManager.Game.Services, XNAGame.CONTENTNAME);
 
         XNAGame.GameInst.editorData.InitGasBarModels(cubeTexture);
 
@@ -145,8 +145,8 @@ public class GameLevel
         DBXReader_LevelInGame levelInGameData = new DBXReader_LevelInGame(
             System.IO.Path.Combine(System.AppContext.BaseDirectory, XNAGame.GameInst.Content.RootDirectory, "LevelData") + System.IO.Path.DirectorySeparatorChar, "Level_" + m_levelNum.ToString() + "InGame.dbx");
 
-        m_blockMatrix1 = new BlockMatrix(levelInGameData.blockMatrix, false, 0, 5);
-        m_blockMatrix2 = new BlockMatrix(levelInGameData.blockMatrix, false, 0, 6);
+        m_blockMatrix1 = new BlockMatrix(levelInGameData.blockMatrix, false, OptimizedCube.SETUPTYPE_GAMECUBE, BlockMatrix.FLAG_PART1OF2);
+        m_blockMatrix2 = new BlockMatrix(levelInGameData.blockMatrix, false, OptimizedCube.SETUPTYPE_GAMECUBE, BlockMatrix.FLAG_PART2OF2);
 
 
 
@@ -214,12 +214,12 @@ public class GameLevel
 
         
 
-        _bigRedParticleManager = new ParticleManager(cubeTexture, 8, 0.45f); 
-        _yellowParticleManager = new ParticleManager(cubeTexture, 3, 0.155f);
-        _greyParticleManager = new ParticleManager(cubeTexture, 4, 0.155f);
+        _bigRedParticleManager = new ParticleManager(cubeTexture, 8, ParticleManager.BIG_PARTICLE_SIZE); 
+        _yellowParticleManager = new ParticleManager(cubeTexture, 3, ParticleManager.SMALL_PARTICLE_SIZE);
+        _greyParticleManager = new ParticleManager(cubeTexture, 4, ParticleManager.SMALL_PARTICLE_SIZE);
 
-        _horizontalColoredParticleManager = new ParticleColoredManager(cubeTexture, 9, 0.155f, true);
-        _verticalColoredParticleManager = new ParticleColoredManager(cubeTexture, 9, 0.155f, false);
+        _horizontalColoredParticleManager = new ParticleColoredManager(cubeTexture, 9, ParticleManager.SMALL_PARTICLE_SIZE, true);
+        _verticalColoredParticleManager = new ParticleColoredManager(cubeTexture, 9, ParticleManager.SMALL_PARTICLE_SIZE, false);
 
 
 
@@ -335,7 +335,7 @@ public class GameLevel
                 hasAdded = true;
             }
 
-            if (hasAdded && m_hero.HeroType == 2)
+            if (hasAdded && m_hero.HeroType == HeroManager.HEROTYPE_BULLDOZER)
             {
                 AddEnnBird(new Vector2(lstTuyau[lstTuyau.Count - 1].CenterPosition.X - 5, MathH.RandomFloat(5, 10)));
             }
@@ -398,7 +398,7 @@ public class GameLevel
         List<OptimizedCube> ret = new List<OptimizedCube>();
 
 
-        ret.Add(new OptimizedCube(OptimizedCube.SETUP[1], new Vector3(GIRL_SIZE_X, GIRL_SIZE_Y, 50), new Vector3(-25, 0, 51), 0, -1, -1, -1, -1));
+        ret.Add(new OptimizedCube(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GIRL], new Vector3(GIRL_SIZE_X, GIRL_SIZE_Y, 50), new Vector3(-25, 0, 51), 0, -1, -1, -1, -1));
 
 
         return ret;
@@ -504,7 +504,7 @@ public class GameLevel
             {
 
                 if (m_endOfLevelAnimFinished &&
-                    (input.IsMenuSelect(controllingPlayer, out player) || input.IsMenuSelect(controllingPlayer, out player)))
+                    input.IsMenuSelect(controllingPlayer, out player))
                 {
                     if (m_levelNum == 8)
                     {
@@ -655,7 +655,7 @@ public class GameLevel
         if (!m_firstHandleInputDone)
             return;
 
-        if (m_hero.HeroType == 2)
+        if (m_hero.HeroType == HeroManager.HEROTYPE_BULLDOZER)
         {
             XNAGame.GameInst.spriteBatch.Begin();
             
@@ -878,7 +878,7 @@ public class GameLevel
             _horizontalColoredParticleManager.Draw(XNAGame.GameInst.GraphicsDevice, cubeEffect, view, projection);
             _verticalColoredParticleManager.Draw(XNAGame.GameInst.GraphicsDevice, cubeEffect, view, projection);
 
-            if (!m_hero.m_isDead && !m_hero.m_isDying && m_hero.HeroType != 2)
+            if (!m_hero.m_isDead && !m_hero.m_isDying && m_hero.HeroType != HeroManager.HEROTYPE_BULLDOZER)
             {
                 Rectangle destRect = new Rectangle(565, 550, 150, 60);
 

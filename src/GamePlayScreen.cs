@@ -36,7 +36,7 @@ using System;
             TransitionOnTime = TimeSpan.FromSeconds(.0);
             TransitionOffTime = TimeSpan.FromSeconds(.0);
 
-            m_gameLevel = new GameLevel(new HeroManager(1), levelNum);
+            m_gameLevel = new GameLevel(new HeroManager(HeroManager.HEROTYPE_BIRD), levelNum);
 
         }
 

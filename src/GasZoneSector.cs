@@ -100,8 +100,7 @@ public class GasZoneSector
     {
         int cellX = x % 10, cellY = y % 10;
         picIdx[cellX, cellY] = picCount;
-        ref RectangleF rect = ref picColRect[cellX, cellY];
-        rect = new RectangleF(x, y, 1, 1);
+        picColRect[cellX, cellY] = new RectangleF(x, y, 1, 1);
         picCount++;
     }
     

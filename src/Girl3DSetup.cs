@@ -30,11 +30,11 @@ public class Girl3DSetup
             {
                 int minX = 150 - i;
                 int minY = 200 - j;
-                int idxFront = calculerIDX(minX, minY, 0);
-                int idxBas = calculerIDX(minX, minY, 1);
-                int idxRight = calculerIDX(minX, minY, 2);
-                int idxTop = calculerIDX(minX, minY, 3);
-                int idxLeft = calculerIDX(minX, minY, 4);
+                int idxFront = calculerIDX(minX, minY, (int)SketchX_IDX.SKETCH_FRONT);
+                int idxBas = calculerIDX(minX, minY, (int)SketchX_IDX.SKETCH_BOTTOM);
+                int idxRight = calculerIDX(minX, minY, (int)SketchX_IDX.SKETCH_RIGHT);
+                int idxTop = calculerIDX(minX, minY, (int)SketchX_IDX.SKETCH_TOP);
+                int idxLeft = calculerIDX(minX, minY, (int)SketchX_IDX.SKETCH_LEFT);
 
 
                 textureBasGauche[idxFront].X = i * pixelSizeX;
@@ -100,13 +100,13 @@ public class Girl3DSetup
 
 
             }
-        };
+        }
         setup = new CUBE_SETUP32(textureHautDroite,
        textureGaucheHaut,
        textureDroiteBas,
        textureBasGauche, 200, 750, 1, 1);
 
-        OptimizedCube32.SETUP[4] = setup;
+        OptimizedCube32.SETUP[OptimizedCube32.SETUPTYPE_GIRL3D] = setup;
     }
 
     // Indice de face de calculerIDX ; AIR est l'indice du SETUP de OptimizedCube32 pour la fille 3D.

@@ -36,16 +36,15 @@ public class GirlHeadManager
 
         foreach(LevelSetup.GirlRaisedArea gra in LevelSetup.Setup[levelNum].lstRaise)
         {
-            LevelSetup.GirlRaisedArea g = gra;
-            float texGirlSizeX = g.texBack_coinDroiteBas.X - g.texBack_coinGaucheHaut.X;
-            float texGirlSizeY = g.texBack_coinDroiteBas.Y - g.texBack_coinGaucheHaut.Y;
+            float texGirlSizeX = gra.texBack_coinDroiteBas.X - gra.texBack_coinGaucheHaut.X;
+            float texGirlSizeY = gra.texBack_coinDroiteBas.Y - gra.texBack_coinGaucheHaut.Y;
 
             this.size = new Vector3(75 * texGirlSizeX / 1536.0f, 100 * texGirlSizeY / 2048.0f, 5);
 
-            InitCubeSetup(g, idxGRA);
+            InitCubeSetup(gra, idxGRA);
 
-            float px = -25 + (1536 - ((g.texBack_coinHautDroite.X + g.texBack_coinBasGauche.X) / 2)) * 1 * vMult.X * 75.0f * 2;
-            float py =  (2048 - g.texBack_coinHautDroite.Y + 2048 - g.texBack_coinBasGauche.Y) * 1 * vMult.Y * 100.0f;
+            float px = -25 + (1536 - ((gra.texBack_coinHautDroite.X + gra.texBack_coinBasGauche.X) / 2)) * 1 * vMult.X * 75.0f * 2;
+            float py =  (2048 - gra.texBack_coinHautDroite.Y + 2048 - gra.texBack_coinBasGauche.Y) * 1 * vMult.Y * 100.0f;
 
             cube = buildCube(idxGRA, px - size.X, py - size.Y, 50 - size.Z * 2);
             lstCubesToRender.Add(cube);
@@ -58,49 +57,49 @@ public class GirlHeadManager
 
     private void InitCubeSetup(LevelSetup.GirlRaisedArea gra, int idxGRA)
     {
-        this.cubeSetup.textureBasGauche[0 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinDroiteBas.X * vMult.X,
+        this.cubeSetup.textureBasGauche[IDX_FRONT + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinDroiteBas.X * vMult.X,
             vBorder.Y + gra.texFront_coinDroiteBas.Y * vMult.Y);
-        this.cubeSetup.textureHautDroite[0 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinGaucheHaut.X * vMult.X,
+        this.cubeSetup.textureHautDroite[IDX_FRONT + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinGaucheHaut.X * vMult.X,
             vBorder.Y + gra.texFront_coinGaucheHaut.Y * vMult.Y);
-        this.cubeSetup.textureGaucheHaut[0 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinHautDroite.X * vMult.X,
+        this.cubeSetup.textureGaucheHaut[IDX_FRONT + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinHautDroite.X * vMult.X,
             vBorder.Y + gra.texFront_coinHautDroite.Y * vMult.Y);
-        this.cubeSetup.textureDroiteBas[0 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinBasGauche.X * vMult.X,
+        this.cubeSetup.textureDroiteBas[IDX_FRONT + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinBasGauche.X * vMult.X,
             vBorder.Y + gra.texFront_coinBasGauche.Y * vMult.Y);
 
-        this.cubeSetup.textureBasGauche[1 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinDroiteBas.X * vMult.X,
+        this.cubeSetup.textureBasGauche[IDX_LEFT + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinDroiteBas.X * vMult.X,
             vBorder.Y + gra.texBack_coinDroiteBas.Y * vMult.Y);
-        this.cubeSetup.textureHautDroite[1 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinHautDroite.X * vMult.X,
+        this.cubeSetup.textureHautDroite[IDX_LEFT + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinHautDroite.X * vMult.X,
             vBorder.Y + gra.texFront_coinHautDroite.Y * vMult.Y);
-        this.cubeSetup.textureGaucheHaut[1 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinHautDroite.X * vMult.X,
+        this.cubeSetup.textureGaucheHaut[IDX_LEFT + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinHautDroite.X * vMult.X,
             vBorder.Y + gra.texBack_coinHautDroite.Y * vMult.Y);
-        this.cubeSetup.textureDroiteBas[1 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinDroiteBas.X * vMult.X,
+        this.cubeSetup.textureDroiteBas[IDX_LEFT + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinDroiteBas.X * vMult.X,
             vBorder.Y + gra.texFront_coinDroiteBas.Y * vMult.Y);
 
-        this.cubeSetup.textureBasGauche[2 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinHautDroite.X * vMult.X,
+        this.cubeSetup.textureBasGauche[IDX_TOP + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinHautDroite.X * vMult.X,
             vBorder.Y + gra.texFront_coinHautDroite.Y * vMult.Y);
-        this.cubeSetup.textureHautDroite[2 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinGaucheHaut.X * vMult.X,
+        this.cubeSetup.textureHautDroite[IDX_TOP + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinGaucheHaut.X * vMult.X,
             vBorder.Y + gra.texBack_coinGaucheHaut.Y * vMult.Y);
-        this.cubeSetup.textureGaucheHaut[2 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinHautDroite.X * vMult.X,
+        this.cubeSetup.textureGaucheHaut[IDX_TOP + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinHautDroite.X * vMult.X,
             vBorder.Y + gra.texBack_coinHautDroite.Y * vMult.Y);
-        this.cubeSetup.textureDroiteBas[2 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinGaucheHaut.X * vMult.X,
+        this.cubeSetup.textureDroiteBas[IDX_TOP + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinGaucheHaut.X * vMult.X,
             vBorder.Y + gra.texFront_coinGaucheHaut.Y * vMult.Y);
 
-        this.cubeSetup.textureBasGauche[3 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinBasGauche.X * vMult.X,
+        this.cubeSetup.textureBasGauche[IDX_RIGHT + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinBasGauche.X * vMult.X,
             vBorder.Y + gra.texFront_coinBasGauche.Y * vMult.Y);
-        this.cubeSetup.textureHautDroite[3 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinGaucheHaut.X * vMult.X,
+        this.cubeSetup.textureHautDroite[IDX_RIGHT + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinGaucheHaut.X * vMult.X,
             vBorder.Y + gra.texBack_coinGaucheHaut.Y * vMult.Y);
-        this.cubeSetup.textureGaucheHaut[3 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinGaucheHaut.X * vMult.X,
+        this.cubeSetup.textureGaucheHaut[IDX_RIGHT + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinGaucheHaut.X * vMult.X,
             vBorder.Y + gra.texFront_coinGaucheHaut.Y * vMult.Y);
-        this.cubeSetup.textureDroiteBas[3 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinBasGauche.X * vMult.X,
+        this.cubeSetup.textureDroiteBas[IDX_RIGHT + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinBasGauche.X * vMult.X,
                                 vBorder.Y + gra.texBack_coinBasGauche.Y * vMult.Y);
                           
-        this.cubeSetup.textureBasGauche[4 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinDroiteBas.X * vMult.X,
+        this.cubeSetup.textureBasGauche[IDX_BOTTOM + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinDroiteBas.X * vMult.X,
             vBorder.Y + gra.texBack_coinDroiteBas.Y * vMult.Y);
-        this.cubeSetup.textureHautDroite[4 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinBasGauche.X * vMult.X,
+        this.cubeSetup.textureHautDroite[IDX_BOTTOM + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinBasGauche.X * vMult.X,
             vBorder.Y + gra.texFront_coinBasGauche.Y * vMult.Y);
-        this.cubeSetup.textureGaucheHaut[4 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinDroiteBas.X * vMult.X,
+        this.cubeSetup.textureGaucheHaut[IDX_BOTTOM + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texFront_coinDroiteBas.X * vMult.X,
             vBorder.Y + gra.texFront_coinDroiteBas.Y * vMult.Y);
-        this.cubeSetup.textureDroiteBas[4 + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinBasGauche.X * vMult.X,
+        this.cubeSetup.textureDroiteBas[IDX_BOTTOM + (idxGRA * 10)] = new Vector2(vBorder.X + gra.texBack_coinBasGauche.X * vMult.X,
                                 vBorder.Y + gra.texBack_coinBasGauche.Y * vMult.Y);
     }
 
@@ -117,10 +116,10 @@ public class GirlHeadManager
     private OptimizedCube buildCube(int idxGRA, float x, float y, float z)
     {
         return new OptimizedCube(cubeSetup, this.size, new Vector3(x, y, z),
-            (short)(idxGRA * 10),
-            (short)(1 + idxGRA * 10),
-            (short)(2 + idxGRA * 10),
-            (short)(3 + idxGRA * 10),
-            (short)(4 + idxGRA * 10));
+            (short)(IDX_FRONT + idxGRA * 10),
+            (short)(IDX_LEFT + idxGRA * 10),
+            (short)(IDX_TOP + idxGRA * 10),
+            (short)(IDX_RIGHT + idxGRA * 10),
+            (short)(IDX_BOTTOM + idxGRA * 10));
     }
 }

@@ -37,7 +37,7 @@ public class Hero
 	const float LAST_MOVE_WEIGHT_X_AIR = 1.0f - CURRENT_MOVE_WEIGHT_X_AIR;
 
 	const float CURRENT_MOVE_WEIGHT_X_GROUND = 0.10f;
-	const float LAST_MOVE_WEIGHT_X_GROUD = 1.0f - CURRENT_MOVE_WEIGHT_X_GROUND;
+	const float LAST_MOVE_WEIGHT_X_GROUND = 1.0f - CURRENT_MOVE_WEIGHT_X_GROUND;
 
     const float MAX_Y_SPEED = 0.3f;
     const float MIN_Y_SPEED = -0.21f;
@@ -112,9 +112,9 @@ public class Hero
 
 		float moveDistance = (tendance - currentValue) * 0.3f;
         
-        if (moveDistance < MAX_ROT_Y_MAIN_DROITE)
+        if (moveDistance < -0.3f)
         {
-			moveDistance = MAX_ROT_Y_MAIN_DROITE;
+			moveDistance = -0.3f;
         }
 		if (moveDistance > 0.3f)
         {
@@ -190,26 +190,26 @@ public class Hero
             {
                 this.m_rotations.Y = RotationYTendTo_PourCourseWorldMatrix(
                     this.m_rotations.Y,                    
-					this.m_rotations.Y = MathH.PI + 0.3f);
+					MathH.PI + 0.3f);
             }
             else if (this.m_lastIntentedMove.X > 0.0001f)
             {
                 this.m_rotations.Y = RotationYTendTo_PourCourseWorldMatrix(
                     this.m_rotations.Y,
-					this.m_rotations.Y = MAX_ROT_Y_MAIN_DROITE);
+					-0.3f);
             }
             else
             {
-                if (this.m_rotations.Y != MathH.PI + 0.3f && this.m_rotations.Y != MAX_ROT_Y_MAIN_DROITE)
+                if (this.m_rotations.Y != MathH.PI + 0.3f && this.m_rotations.Y != -0.3f)
                 {
 
-                    if (MathH.radDifference(this.m_rotations.Y, MathH.PI + 0.3f) < MathH.radDifference(this.m_rotations.Y, MAX_ROT_Y_MAIN_DROITE))
+                    if (MathH.radDifference(this.m_rotations.Y, MathH.PI + 0.3f) < MathH.radDifference(this.m_rotations.Y, -0.3f))
                     {
-                        this.m_rotations.Y = RotationYTendTo_PourCourseWorldMatrix(this.m_rotations.Y, this.m_rotations.Y = MathH.PI + 0.3f);
+                        this.m_rotations.Y = RotationYTendTo_PourCourseWorldMatrix(this.m_rotations.Y, MathH.PI + 0.3f);
                     }
                     else
                     {
-                        this.m_rotations.Y = RotationYTendTo_PourCourseWorldMatrix(this.m_rotations.Y, this.m_rotations.Y = MAX_ROT_Y_MAIN_DROITE);
+                        this.m_rotations.Y = RotationYTendTo_PourCourseWorldMatrix(this.m_rotations.Y, -0.3f);
                     }
                 }
             }
@@ -256,8 +256,8 @@ public class Hero
         {
             float cycle = this.m_currentFrameNum / 2.0f;
             
-            float walkCycleX = (float)Math.Cos((double)cycle) * CURRENT_MOVE_WEIGHT_X_GROUND;
-            float walkCycleHeight = (float)Math.Sin((double)cycle) * 0.035f;
+            float walkCycleX = (float)Math.Cos(cycle) * 0.1f;
+            float walkCycleHeight = (float)Math.Sin(cycle) * 0.035f;
 
             return new Vector3(walkCycleX, walkCycleHeight, 0);
         }
@@ -271,8 +271,8 @@ public class Hero
         {
             float cycle = this.m_currentFrameNum / 2.0f + MathH.PI;
 
-            float walkCycleX = (float)Math.Cos((double)cycle) * CURRENT_MOVE_WEIGHT_X_GROUND;
-            float walkCycleHeight = (float)Math.Sin((double)cycle) * 0.035f;
+            float walkCycleX = (float)Math.Cos(cycle) * 0.1f;
+            float walkCycleHeight = (float)Math.Sin(cycle) * 0.035f;
 
             return new Vector3(walkCycleX, walkCycleHeight, 0);
         }
@@ -311,7 +311,7 @@ public class Hero
                 this.m_lastIntentedMove.Y);
 
             mainGaucheRotY = MathH.transpose(Hero.MIN_Y_SPEED, Hero.MAX_Y_SPEED,
-                MAX_Y_SPEED,
+                MAX_ROT_Y_MAIN_GAUCHE,
                 MIN_ROT_Y_MAIN_GAUCHE,
                 this.m_lastIntentedMove.Y);
 
@@ -370,19 +370,19 @@ public class Hero
 
         if (this.m_isOnGround)
         {
-			piedGaucheRotY = CURRENT_MOVE_WEIGHT_X_GROUND;
+			piedGaucheRotY = 0.1f;
             if (this.m_lastInputVec.X == 0)
             {
                 piedGaucheRotZ = 0;
             }
             else
             {
-                piedGaucheRotZ = Hero.MIN_X_SPEED;
+                piedGaucheRotZ = -0.2f;
             }
         }
         else
         {
-            piedGaucheRotY = MAX_Y_SPEED;
+            piedGaucheRotY = 0.3f;
             
             piedGaucheRotZ = MathH.transpose(Hero.MIN_Y_SPEED, Hero.MAX_Y_SPEED, 
 				MAX_ROT_Z_PIED,
@@ -428,14 +428,15 @@ public class Hero
             }
             else
             {
-                piedGaucheRotZ = Hero.MIN_X_SPEED;
+                piedGaucheRotZ = -0.2f;
             }
         }
         else
         {
             piedGaucheRotY = -0.3f;
             piedGaucheRotZ = MathH.transpose(MIN_Y_SPEED, MAX_Y_SPEED,
-				1.0f, -0.5f, 
+				MAX_ROT_Z_PIED,
+				MIN_ROT_Z_PIED,
                 this.m_lastIntentedMove.Y);
         }
 
@@ -505,7 +506,7 @@ public class Hero
 			if (m_lastInputVec.X == 0) // Pas d'accélération, on prend celle du sol.
 			{
 				CurrentMoveWeight = CURRENT_MOVE_WEIGHT_X_GROUND;
-				lastMoveWeightX = LAST_MOVE_WEIGHT_X_GROUD;
+				lastMoveWeightX = LAST_MOVE_WEIGHT_X_GROUND;
 			}
 			else
 			{
@@ -635,10 +636,10 @@ public class Hero
             int fx = (int)Math.Floor(curPos.X);
 			int fy = (int)Math.Floor(curPos.Y);
 
-			bool blockLeftExists = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(fx, fy-1, 5).existe == false;
-			bool blockRightExists = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(fx + 1, fy, 5).existe == false;
-            bool blockTopExists = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(fx, fy + 1, 5).existe == false;
-            bool blockBottomExists = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(fx - 1, fy, 5).existe == false;
+			bool blockLeftExists = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(fx, fy-1, BlockMatrix.ACTION_Z).existe == false;
+			bool blockRightExists = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(fx + 1, fy, BlockMatrix.ACTION_Z).existe == false;
+            bool blockTopExists = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(fx, fy + 1, BlockMatrix.ACTION_Z).existe == false;
+            bool blockBottomExists = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(fx - 1, fy, BlockMatrix.ACTION_Z).existe == false;
 
             bool lastIsOnGround = this.m_wasOnGround;
             this.m_wasOnGround = this.m_isOnGround;
@@ -675,7 +676,7 @@ public class Hero
             this.m_fuel = MAX_FUEL;
             if (lastIsOnGround == false)
             {
-                XNAGame.GameInst.AudioManager.PlayLandOnGround();;
+                XNAGame.GameInst.AudioManager.PlayLandOnGround();
             }
         }
 
@@ -702,8 +703,8 @@ public class Hero
 			jpDroiteNormal.Normalize();
 
 
-			Vector3 jpParticlePowerGauche = jpGaucheNormal * CURRENT_MOVE_WEIGHT_X_GROUND;
-			Vector3 jpParticlePowerDroite = jpDroiteNormal * CURRENT_MOVE_WEIGHT_X_GROUND;
+			Vector3 jpParticlePowerGauche = jpGaucheNormal * 0.1f;
+			Vector3 jpParticlePowerDroite = jpDroiteNormal * 0.1f;
 
 			jpParticlePowerGauche += new Vector3(
 				MathH.RandomFloat(-0.05f, 0.05f),
@@ -732,7 +733,7 @@ public class Hero
     /// </summary>
     Vector2 handleCollisionWithCornerBlock(Vector2 currentPos, Vector2 desiredPos, int blockX, int blockY, bool horizontalSideBlocked, bool verticalSideBlocked, ref bool isDead)
     {
-        bool free = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, 5).existe == false;
+        bool free = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, BlockMatrix.ACTION_Z).existe == false;
 
         if (!free)
         {
@@ -765,7 +766,7 @@ public class Hero
                     // On ajuste hors des X
                     if (currentPos.X < blockCenterX)
                     {
-						if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, 5).leftCID % 100 == 8)
+						if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, BlockMatrix.ACTION_Z).leftCID % 100 == BlockMatrix.CID_LAVE)
                         {                            
                             var heroRectLava = this.CreateHeroRectForLava(desiredPos);
                             if (heroRectLava.Intersects(colRect) == true) 
@@ -780,7 +781,7 @@ public class Hero
                     }
                     else
                     {
-						if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, 5).rightCID % 100 == 8)
+						if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, BlockMatrix.ACTION_Z).rightCID % 100 == BlockMatrix.CID_LAVE)
                         {
                             var heroRectLava = this.CreateHeroRectForLava(desiredPos);
                             if (heroRectLava.Intersects(colRect) == true)
@@ -798,7 +799,7 @@ public class Hero
                 {
                     if (currentPos.Y < blockCenterY)
                     {
-						if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, 5).bottomCID % 100 == 8)
+						if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, BlockMatrix.ACTION_Z).bottomCID % 100 == BlockMatrix.CID_LAVE)
                         {
                             var heroRectLava = this.CreateHeroRectForLava(desiredPos);
                             if (heroRectLava.Intersects(colRect) == true)
@@ -813,7 +814,7 @@ public class Hero
                     }
                     else
                     {
-						if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, 5).topCID % 100 == 8)
+						if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, BlockMatrix.ACTION_Z).topCID % 100 == BlockMatrix.CID_LAVE)
                         {
                             var heroRectLava = this.CreateHeroRectForLava(desiredPos);
                             if (heroRectLava.Intersects(colRect) == true)
@@ -860,7 +861,7 @@ public class Hero
 
     Vector2 handleCollisionWithHorizontalBlock(Vector2 currentPos, Vector2 desiredPos, int blockX, int blockY, ref bool isDead)
     {
-        bool free = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, 5).existe == false;
+        bool free = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, BlockMatrix.ACTION_Z).existe == false;
 
 
         if (!free)
@@ -876,7 +877,7 @@ public class Hero
             {
                 if (currentPos.X < blockCenterX)
                 {
-					if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, 5).leftCID % 100 == 8)
+					if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, BlockMatrix.ACTION_Z).leftCID % 100 == BlockMatrix.CID_LAVE)
                     {
                         var heroRectLava = this.CreateHeroRectForLava(desiredPos);
                         if (heroRectLava.Intersects(colRect) == true)
@@ -891,7 +892,7 @@ public class Hero
                 }
                 else
                 {
-					if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, 5).rightCID % 100 == 8)
+					if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, BlockMatrix.ACTION_Z).rightCID % 100 == BlockMatrix.CID_LAVE)
                     {
                         var heroRectLava = this.CreateHeroRectForLava(desiredPos);
                         if (heroRectLava.Intersects(colRect) == true)
@@ -919,7 +920,7 @@ public class Hero
     Vector2 handleCollisionWithVerticalBlock(Vector2 currentPos, Vector2 desiredPos, int blockX, int blockY, ref bool isDead)
     {
 
-        bool free = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, 5).existe == false;
+        bool free = XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, BlockMatrix.ACTION_Z).existe == false;
 
         if (!free)
         {
@@ -934,7 +935,7 @@ public class Hero
             {
                 if (currentPos.Y < blockCenterY)
                 {
-					if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, 5).bottomCID % 100 == 8)
+					if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, BlockMatrix.ACTION_Z).bottomCID % 100 == BlockMatrix.CID_LAVE)
                     {
                         var heroRectLava = this.CreateHeroRectForLava(desiredPos);
                         if (heroRectLava.Intersects(colRect) == true)
@@ -949,7 +950,7 @@ public class Hero
                 }
                 else
                 {
-					if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, 5).topCID % 100 == 8)
+					if (XNAGame.GameInst.CurrentGameLevel.CID_AtPos_WithInfinityX(blockX, blockY, BlockMatrix.ACTION_Z).topCID % 100 == BlockMatrix.CID_LAVE)
                     {
                         var heroRectLava = this.CreateHeroRectForLava(desiredPos);
                         if (heroRectLava.Intersects(colRect) == true)

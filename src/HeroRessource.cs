@@ -162,10 +162,10 @@ public class HeroRessource
         Vector3 position = new Vector3(0, 0, 0);
 
         //positionsi transformations géométriques concernant les diverses parties du corps
-        Vector3 poscubeTete = new Vector3(pieceSize.X, pieceSize.Y, size.Z + pieceSize.Z);
-        Vector3 posCubeJetpack = new Vector3(poscubeTete.X, poscubeTete.Y, -poscubeTete.Z);
-        Vector3 posCubeCorpsGauche = new Vector3(pieceSize.X*2, -size.Y - pieceSize.Y, pieceSize.Z * 2);
-        Vector3 posCubeCorpsDroite = new Vector3(posCubeCorpsGauche.X, posCubeCorpsGauche.Y, -posCubeCorpsGauche.Z);
+        Vector3 posCubeEpauleGauche = new Vector3(pieceSize.X, pieceSize.Y, size.Z + pieceSize.Z);
+        Vector3 posCubeEpauleDroite = new Vector3(posCubeEpauleGauche.X, posCubeEpauleGauche.Y, -posCubeEpauleGauche.Z);
+        Vector3 posCubeHancheGauche = new Vector3(pieceSize.X*2, -size.Y - pieceSize.Y, pieceSize.Z * 2);
+        Vector3 posCubeHancheDroite = new Vector3(posCubeHancheGauche.X, posCubeHancheGauche.Y, -posCubeHancheGauche.Z);
         Vector3 posCubeJetpackHaut = new Vector3(size.X+pieceSize.X, pieceSize.Y, pieceSize.Z*2);
         Vector3 posCubeJetpackGauche1 = new Vector3(size.X + pieceSize.X, -pieceSize.Y, pieceSize.Z * 2);
         Vector3 posCubeJetpackGauche2 = new Vector3(size.X + pieceSize.X, -pieceSize.Y*3, pieceSize.Z * 2);
@@ -177,10 +177,10 @@ public class HeroRessource
         jpGaucheTrouNormal = new Vector3(0, -1, 0);
         jpDroiteTrouNormal = new Vector3(0, -1, 0);
 
-        AddCube(poscubeTete, pieceSize, ref currentV, false, true, true, true, true, true, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL);
+        AddCube(posCubeEpauleGauche, pieceSize, ref currentV, false, true, true, true, true, true, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL);
         AddCube(position, size, ref currentV, true, true, true, true, true, true, IDXTEX_CORP_FRONT, IDXTEX_CORP_LEFT, IDXTEX_CORP_TOP, IDXTEX_CORP_RIGHT, IDXTEX_CORP_BOTTOM, IDXTEX_CORP_BACK);
-        AddCube(posCubeCorpsGauche, pieceSize, ref currentV, true, true, false, true, true, true, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL);
-        AddCube(posCubeCorpsDroite, pieceSize, ref currentV, true, true, false, true, true, true, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL);
+        AddCube(posCubeHancheGauche, pieceSize, ref currentV, true, true, false, true, true, true, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL);
+        AddCube(posCubeHancheDroite, pieceSize, ref currentV, true, true, false, true, true, true, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL, IDXTEX_JAMBE_ALL);
         AddCube(posCubeJetpackHaut, pieceSize, ref currentV, true, false, true, true, false, true, IDXTEX_JETPACK_FRONT3, IDXTEX_JETPACK_LEFT3, IDXTEX_JETPACK_TOP, 0, 0, IDXTEX_JETPACK_BACK3);
         AddCube(posCubeJetpackDroite1, pieceSize, ref currentV, true, false, true, true, false, true, IDXTEX_JETPACK_FRONT3, IDXTEX_JETPACK_LEFT3, IDXTEX_JETPACK_TOP, 0, 0, IDXTEX_JETPACK_BACK3);
         AddCube(posCubeJetpackGauche1, pieceSize, ref currentV, true, false, false, true, false, true, IDXTEX_JETPACK_FRONT1, IDXTEX_JETPACK_LEFT2, 0, 0, 0, IDXTEX_JETPACK_BACK2);
@@ -188,18 +188,18 @@ public class HeroRessource
         AddCube(posCubeJetpackGauche2, pieceSize, ref currentV, true, false, false, true, true, true, IDXTEX_JETPACK_FRONT1, IDXTEX_JETPACK_LEFT1, 0, 0, IDXTEX_JETPACK_BAS, IDXTEX_JETPACK_BACK1);
         AddCube(posCubeJetpackDroite3, pieceSize, ref currentV, true, false, false, true, true, true, IDXTEX_JETPACK_FRONT1, IDXTEX_JETPACK_LEFT1, 0, 0, IDXTEX_JETPACK_BAS, IDXTEX_JETPACK_BACK1);
         AddCube(position, size, ref currentV, true, false, false, false, false, false, IDXTEX_CORP_FRONT, IDXTEX_CORP_LEFT, IDXTEX_CORP_TOP, IDXTEX_CORP_RIGHT, IDXTEX_CORP_BOTTOM, IDXTEX_CORP_BACK);
-        AddCube(posCubeJetpack, pieceSize, ref currentV, true, true, true, true, true, false, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL);
+        AddCube(posCubeEpauleDroite, pieceSize, ref currentV, true, true, true, true, true, false, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL, IDXTEX_BRAS_ALL);
 
         Vector3 sizeBras = new Vector3(pieceSize.X * 2, pieceSize.Y * 3, pieceSize.Z);
-        Vector3 posCubeMainGaucheBas=new Vector3(poscubeTete.X,poscubeTete.Y-pieceSize.Y*3.5f,poscubeTete.Z+pieceSize.Z);
-        Vector3 posCubeMainDroiteBas=new Vector3(posCubeJetpack.X,posCubeJetpack.Y-pieceSize.Y*3.5f,posCubeJetpack.Z-pieceSize.Z);
+        Vector3 posCubeMainGaucheBas=new Vector3(posCubeEpauleGauche.X,posCubeEpauleGauche.Y-pieceSize.Y*3.5f,posCubeEpauleGauche.Z+pieceSize.Z);
+        Vector3 posCubeMainDroiteBas=new Vector3(posCubeEpauleDroite.X,posCubeEpauleDroite.Y-pieceSize.Y*3.5f,posCubeEpauleDroite.Z-pieceSize.Z);
         Vector3 sizeJambes = new Vector3(pieceSize.X * 3, pieceSize.Y, pieceSize.Z * 2);
-        Vector3 posCubePiedGaucheHaut = new Vector3(posCubeCorpsGauche.X - pieceSize.X * 2, posCubeCorpsGauche.Y - pieceSize.Y*2, posCubeCorpsGauche.Z);
-        Vector3 posCubePiedDroiteHaut = new Vector3(posCubeCorpsDroite.X - pieceSize.X * 2, posCubeCorpsDroite.Y - pieceSize.Y*2, posCubeCorpsDroite.Z);
+        Vector3 posCubePiedGaucheHaut = new Vector3(posCubeHancheGauche.X - pieceSize.X * 2, posCubeHancheGauche.Y - pieceSize.Y*2, posCubeHancheGauche.Z);
+        Vector3 posCubePiedDroiteHaut = new Vector3(posCubeHancheDroite.X - pieceSize.X * 2, posCubeHancheDroite.Y - pieceSize.Y*2, posCubeHancheDroite.Z);
  
         //points de rotation des bras et jambes
-        rotCenter_MainGauche = new Vector3(poscubeTete.X, poscubeTete.Y, poscubeTete.Z);
-        rotCenter_MainDroite = new Vector3(posCubeJetpack.X, posCubeJetpack.Y, posCubeJetpack.Z);
+        rotCenter_MainGauche = new Vector3(posCubeEpauleGauche.X, posCubeEpauleGauche.Y, posCubeEpauleGauche.Z);
+        rotCenter_MainDroite = new Vector3(posCubeEpauleDroite.X, posCubeEpauleDroite.Y, posCubeEpauleDroite.Z);
         rotCenter_PiedGauche = new Vector3(posCubePiedGaucheHaut.X + pieceSize.X * 1.5f, posCubePiedGaucheHaut.Y + pieceSize.Y * 0.5f, posCubePiedGaucheHaut.Z);
         rotCenter_PiedDroite = new Vector3(posCubePiedDroiteHaut.X + pieceSize.X * 1.5f, posCubePiedDroiteHaut.Y + pieceSize.Y * 0.5f, posCubePiedDroiteHaut.Z);
 
@@ -242,8 +242,8 @@ public class HeroRessource
 
     private void initTexCoords(short cubeID, out Vector2 textureTopLeft, out Vector2 textureTopRight, out Vector2 textureBottomLeft, out Vector2 textureBottomRight)
     {
-        int x = cubeID % 10;
-        int y = cubeID / 10;
+        int x = cubeID % MASTER_TEX_WIDTH;
+        int y = cubeID / MASTER_TEX_WIDTH;
 
         textureTopLeft = new Vector2((x + 1) * TEX_X_MULT - BORDER_WIDTH, y * TEX_Y_MULT + BORDER_HEIGHT);
         textureTopRight = new Vector2(x * TEX_X_MULT + BORDER_WIDTH, y * TEX_Y_MULT + BORDER_HEIGHT);

@@ -25,7 +25,7 @@ public class IceWallManager
     const short CID_ICE_FLAG4 = 4733;
     const short CID_ICE_FLAG5 = 4734;//5
 
-    short[] iceFlags = { 4729, 4730, 4731, 4732, 4733 };
+    short[] iceFlags = { CID_ICE_FLAG0, CID_ICE_FLAG1, CID_ICE_FLAG2, CID_ICE_FLAG3, CID_ICE_FLAG4 };
     CubeInfo[,,] ciIceWall = new CubeInfo[150, 200, 1];
     CubeInfo[][,,] ciIceWallPiece = new CubeInfo[5][,,];
     BlockMatrix[] bmIceWallPiece = new BlockMatrix[5];
@@ -248,13 +248,13 @@ public class IceWallManager
             }
         }
 
-        bmIceWall = new BlockMatrix(ciIceWall, false, 0, 1);
+        bmIceWall = new BlockMatrix(ciIceWall, false, OptimizedCube.SETUPTYPE_GAMECUBE, BlockMatrix.FLAG_ICEWALL);
 
-        bmIceWallPiece[0] = new BlockMatrix(ciIceWallPiece[0], false, 0, 1);
-        bmIceWallPiece[1] = new BlockMatrix(ciIceWallPiece[1], false, 0, 1);
-        bmIceWallPiece[2] = new BlockMatrix(ciIceWallPiece[2], false, 0, 1);
-        bmIceWallPiece[3] = new BlockMatrix(ciIceWallPiece[3], false, 0, 1);
-        bmIceWallPiece[4] = new BlockMatrix(ciIceWallPiece[4], false, 0, 1);
+        bmIceWallPiece[0] = new BlockMatrix(ciIceWallPiece[0], false, OptimizedCube.SETUPTYPE_GAMECUBE, BlockMatrix.FLAG_ICEWALL);
+        bmIceWallPiece[1] = new BlockMatrix(ciIceWallPiece[1], false, OptimizedCube.SETUPTYPE_GAMECUBE, BlockMatrix.FLAG_ICEWALL);
+        bmIceWallPiece[2] = new BlockMatrix(ciIceWallPiece[2], false, OptimizedCube.SETUPTYPE_GAMECUBE, BlockMatrix.FLAG_ICEWALL);
+        bmIceWallPiece[3] = new BlockMatrix(ciIceWallPiece[3], false, OptimizedCube.SETUPTYPE_GAMECUBE, BlockMatrix.FLAG_ICEWALL);
+        bmIceWallPiece[4] = new BlockMatrix(ciIceWallPiece[4], false, OptimizedCube.SETUPTYPE_GAMECUBE, BlockMatrix.FLAG_ICEWALL);
 
         isIceWallVisible = bmIceWall.lst.Count > 0;
         if (isIceWallVisible)

@@ -107,35 +107,35 @@ public class LavaManager
 
         for (int i = 0; i < bm.lst.Count; i++)
         {
-            if ((bm.lst[i].idxFront % MASTER_TEX_WIDTH) == 8)
+            if ((bm.lst[i].idxFront % MASTER_TEX_WIDTH) == BlockMatrix.CID_LAVE)
                 lst.Add(new LavaSpawnPoint(new Vector3(
                     bm.lst[i].Position.X,
                     bm.lst[i].Position.Y,
                     bm.lst[i].Position.Z),
                     new Vector3(0, 0, -1)));
 
-            if ((bm.lst[i].idxLeft % MASTER_TEX_WIDTH) == 8)
+            if ((bm.lst[i].idxLeft % MASTER_TEX_WIDTH) == BlockMatrix.CID_LAVE)
                 lst.Add(new LavaSpawnPoint(new Vector3(
                     bm.lst[i].Position.X,
                     bm.lst[i].Position.Y,
                     bm.lst[i].Position.Z),
                     new Vector3(-1, 0, 0)));
 
-            if ((bm.lst[i].idxTop % MASTER_TEX_WIDTH) == 8)
+            if ((bm.lst[i].idxTop % MASTER_TEX_WIDTH) == BlockMatrix.CID_LAVE)
                 lst.Add(new LavaSpawnPoint(new Vector3(
                     bm.lst[i].Position.X,
                     bm.lst[i].Position.Y,
                     bm.lst[i].Position.Z),
                     new Vector3(0, 1, 0)));
 
-            if ((bm.lst[i].idxRight % MASTER_TEX_WIDTH) == 8)
+            if ((bm.lst[i].idxRight % MASTER_TEX_WIDTH) == BlockMatrix.CID_LAVE)
                 lst.Add(new LavaSpawnPoint(new Vector3(
                     bm.lst[i].Position.X,
                     bm.lst[i].Position.Y,
                     bm.lst[i].Position.Z),
                     new Vector3(1, 0, 0)));
 
-            if ((bm.lst[i].idxBottom % MASTER_TEX_WIDTH) == 8)
+            if ((bm.lst[i].idxBottom % MASTER_TEX_WIDTH) == BlockMatrix.CID_LAVE)
                 lst.Add(new LavaSpawnPoint(new Vector3(
                     bm.lst[i].Position.X,
                     bm.lst[i].Position.Y,
@@ -146,7 +146,7 @@ public class LavaManager
         int vIdx = 0;
         AddCube(Vector3.Zero, new Vector3(0.435f, 0.435f, 0.435f), ref vIdx,
             true, true, true, true, true, true,
-            8, 8, 8, 8, 8, 8);
+            BlockMatrix.CID_LAVE, BlockMatrix.CID_LAVE, BlockMatrix.CID_LAVE, BlockMatrix.CID_LAVE, BlockMatrix.CID_LAVE, BlockMatrix.CID_LAVE);
 
         for (int i = 0; i < MAX_PARTICLE; i++)
         {
@@ -177,9 +177,9 @@ public class LavaManager
                 Vector3 dirNum = dir * MathH.RandomFloat(0.5f, 3f);
 
                 Vector3 rotStart = new Vector3(
-                    MathH.RandomFloat(0, TEX_X_MULT * MathH.PI * 2f),
-                    MathH.RandomFloat(0, TEX_X_MULT * MathH.PI * 2f),
-                    MathH.RandomFloat(0, TEX_X_MULT * MathH.PI * 2f));
+                    MathH.RandomFloat(0, 0.01f * MathH.PI * 2f),
+                    MathH.RandomFloat(0, 0.01f * MathH.PI * 2f),
+                    MathH.RandomFloat(0, 0.01f * MathH.PI * 2f));
                 Vector3 rotDir = new Vector3(
                     MathH.RandomFloat(0, 0.1f),
                     MathH.RandomFloat(0, 0.1f),

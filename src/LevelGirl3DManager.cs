@@ -71,8 +71,8 @@ public class LevelGirl3DManager
 
 
         //generer ombrage
-        BlockMatrix32 bmGirl = new BlockMatrix32(dataGirl, false, (int)Girl3DSetup.SketchX_IDX.SKETCH_AIR, false);
-        BlockMatrix32 bmOmbre = new BlockMatrix32(dataOmbre, false, (int)Girl3DSetup.SketchX_IDX.SKETCH_FRONT, true);
+        BlockMatrix32 bmGirl = new BlockMatrix32(dataGirl, false, OptimizedCube32.SETUPTYPE_GIRL3D, false);
+        BlockMatrix32 bmOmbre = new BlockMatrix32(dataOmbre, false, OptimizedCube32.SETUPTYPE_GAMECUBE, true);
 
         drawManagerGirl = new BatchCubeDrawManage_InGame32(bmGirl.lst, texGirl);
         drawManagerOmbre = new BatchCubeDrawManage_InGame32(bmOmbre.lst, texOmbrage);

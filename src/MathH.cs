@@ -336,7 +336,7 @@ public class MathH
 
         float radiusSquared = radius * radius;
 
-        if ((float)distance <= radiusSquared)
+        if (distance <= radiusSquared)
         {
             return true;
         }

@@ -64,12 +64,12 @@ public class OptimizedModelMatrix
             for (int j = 0; j <= m.GetUpperBound(1); j++)
                 for (int k = 0; k <= m.GetUpperBound(2); k++)
                 {
-                    OptimizedMatrix[i, j, k, 0] = -1;
-                    OptimizedMatrix[i, j, k, 1] = -1;
-                    OptimizedMatrix[i, j, k, 2] = -1;
-                    OptimizedMatrix[i, j, k, 3] = -1;
-                    OptimizedMatrix[i, j, k, 4] = -1;
-                    OptimizedMatrix[i, j, k, 5] = -1;
+                    OptimizedMatrix[i, j, k, IDX_DRAW_FRONT] = -1;
+                    OptimizedMatrix[i, j, k, IDX_DRAW_LEFT] = -1;
+                    OptimizedMatrix[i, j, k, IDX_DRAW_TOP] = -1;
+                    OptimizedMatrix[i, j, k, IDX_DRAW_RIGHT] = -1;
+                    OptimizedMatrix[i, j, k, IDX_DRAW_BOTTOM] = -1;
+                    OptimizedMatrix[i, j, k, IDX_GENERER] = -1;
                 }
 
         foreach (Model.ModelBlockItem item in model.ModelBlockItems())

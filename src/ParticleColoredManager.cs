@@ -24,8 +24,8 @@ public class ParticleColoredManager
     public const int SQUARE_PIXEL_HEIGHT = 16;
     public const int MASTER_TEX_WIDTH = 100;  // in pixels. How wide the texture image is.
     public const int MASTER_TEX_HEIGHT = 51;   // in pixels
-    public const float TEX_X_MULT = 1.0f / (float)MASTER_TEX_WIDTH;  // Multiply by identifier to get top left corner.
-    public const float TEX_Y_MULT = 1.0f / (float)MASTER_TEX_HEIGHT;
+    public const float TEX_X_MULT = 1.0f / MASTER_TEX_WIDTH;  // Multiply by identifier to get top left corner.
+    public const float TEX_Y_MULT = 1.0f / MASTER_TEX_HEIGHT;
 
 	// These borders prevent textures from bleeding onto adjacent textures
 	public const float BORDER_WIDTH = 0.00055555557f;  // This moves starting points for textures right
@@ -97,7 +97,7 @@ public class ParticleColoredManager
                 ref currentVertice,
                 front: true, left: true, top: true, right: true, bottom: true, back: true,
                 frontCubeID: cid, leftCubeID: cid, topCubeID: cid, rightCubeID: cid, bottomCubeID: cid, backCubeID: cid, //index in texture
-                color: new Color((float)MIN_THICKNESS, (float)MIN_THICKNESS, (float)MIN_THICKNESS, (float)MIN_THICKNESS));
+                color: new Color(0.1f, 0.1f, 0.1f, 0.1f));
         }
 
 
@@ -202,7 +202,7 @@ public class ParticleColoredManager
             posVector3 = new Vector3(Position.X - Direction.X, Position.Y + shift.X, 5f + shift.Y);
         }
 
-        AddParticle(templateIdx: (int)templateIdx,
+        AddParticle(templateIdx: templateIdx,
             Position: posVector3,
             Direction: new Vector3(Direction.X * particle_speed, Direction.Y * particle_speed, 0),
             RemainingLifeTime: (int)((2 + power - template_ellongation[templateIdx]) / particle_speed));

@@ -34,8 +34,8 @@ public class ParticleManager
     public const int SQUARE_PIXEL_HEIGHT = 16;
     public const int MASTER_TEX_WIDTH = 100;
     public const int MASTER_TEX_HEIGHT = 50;
-    public const float TEX_X_MULT = 1.0f / (float)MASTER_TEX_WIDTH;
-    public const float TEX_Y_MULT = 1.0f / (float)MASTER_TEX_HEIGHT;
+    public const float TEX_X_MULT = 1.0f / MASTER_TEX_WIDTH;
+    public const float TEX_Y_MULT = 1.0f / MASTER_TEX_HEIGHT;
     public const float BORDER_WIDTH = 0.00055555557f;
     public const float BORDER_HEIGHT = 0.0011111111f;
 
@@ -78,9 +78,9 @@ public class ParticleManager
 
     public void AddRocketExplosionParticles(Vector3 centerOfEffect, float particleSpeed)
     {
-        for (float r2 = 0; r2 < MathH.PI * 2; r2 += MathH.PI * PARTICLESPEED_ENNROCKETEXPLOSION)
+        for (float r2 = 0; r2 < MathH.PI * 2; r2 += MathH.PI * 0.75f)
         {
-            for (float r3 = 0; r3 < MathH.PI * 2; r3 += MathH.PI * PARTICLESPEED_ENNROCKETEXPLOSION)
+            for (float r3 = 0; r3 < MathH.PI * 2; r3 += MathH.PI * 0.75f)
             {
                 var matrix = Matrix.CreateFromYawPitchRoll(0, r2, r3);
                 var dir = Vector3.Transform(new Vector3(0, 1, 0), matrix);

@@ -91,9 +91,9 @@ public class RocketPowerUpManager
             if (rocketAnimationPercent > 1)
             {
                 m_isAnimatingRocket = false;
-                XNAGame.GameInst.CurrentGameLevel._bigRedParticleManager.AddPowerUpPickupParticles(PositionRocket + new Vector3(MathH.RandomFloat(-3, 3), MathH.RandomFloat(-3, 3), 0), 2);
-                XNAGame.GameInst.CurrentGameLevel._bigRedParticleManager.AddPowerUpPickupParticles(PositionRocket + new Vector3(MathH.RandomFloat(-3, 3), MathH.RandomFloat(-3, 3), 0), 2);
-                XNAGame.GameInst.CurrentGameLevel._bigRedParticleManager.AddPowerUpPickupParticles(PositionRocket, 2);
+                XNAGame.GameInst.CurrentGameLevel._bigRedParticleManager.AddPowerUpPickupParticles(PositionRocket + new Vector3(MathH.RandomFloat(-3, 3), MathH.RandomFloat(-3, 3), 0), ParticleManager.PARTICLESPEED_BIGEXPLOSION);
+                XNAGame.GameInst.CurrentGameLevel._bigRedParticleManager.AddPowerUpPickupParticles(PositionRocket + new Vector3(MathH.RandomFloat(-3, 3), MathH.RandomFloat(-3, 3), 0), ParticleManager.PARTICLESPEED_BIGEXPLOSION);
+                XNAGame.GameInst.CurrentGameLevel._bigRedParticleManager.AddPowerUpPickupParticles(PositionRocket, ParticleManager.PARTICLESPEED_BIGEXPLOSION);
                 XNAGame.GameInst.AudioManager.PlayCheckPointMissileExplosion();
                 //Boom
             }
@@ -120,7 +120,7 @@ public class RocketPowerUpManager
         {
             XNAGame.GameInst.AudioManager.PlayCheckPointMissile();
             if (m_idxPowerUp != 4734) XNAGame.GameInst.AudioManager.PlayCheckPointSound();
-            XNAGame.GameInst.CurrentGameLevel._yellowParticleManager.AddPowerUpPickupParticles(PositionFlag + new Vector3(-1, -0.66f, 0), 1);
+            XNAGame.GameInst.CurrentGameLevel._yellowParticleManager.AddPowerUpPickupParticles(PositionFlag + new Vector3(-1, -0.66f, 0), ParticleManager.PARTICLESPEED_POWERUP);
             m_isAnimatingRocket = true;
             if (this.m_idxPowerUp == 4729)
             {
@@ -205,22 +205,22 @@ public class RocketPowerUpManager
     {
         Model model = XNAGame.GameInst.editorData.PowerUpModel_RL_Base;
         OptimizedModelMatrix matrix = new OptimizedModelMatrix(model);
-        lst = matrix.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, PositionBase);
+        lst = matrix.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, PositionBase);
         m_baseDrawManager = new BatchCubeDrawManage_InGame(lst, pCubeTexture);
 
         model = XNAGame.GameInst.editorData.PowerUpModel_RL_Flag;
         matrix = new OptimizedModelMatrix(model);
-        lst = matrix.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, PositionFlag);
+        lst = matrix.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, PositionFlag);
         m_flagDrawManager = new BatchCubeDrawManage_InGame(lst, pCubeTexture);
 
         model = XNAGame.GameInst.editorData.PowerUpModel_RL_Cannon;
         matrix = new OptimizedModelMatrix(model);
-        lst = matrix.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, PositionCannon);
+        lst = matrix.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, PositionCannon);
         m_cannonDrawManager = new BatchCubeDrawManage_InGame(lst, pCubeTexture);
 
         model = XNAGame.GameInst.editorData.PowerUpModel_RL_Rocket;
         matrix = new OptimizedModelMatrix(model);
-        lst = matrix.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, PositionRocket);
+        lst = matrix.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, PositionRocket);
         m_rocketDrawManager = new BatchCubeDrawManage_InGame(lst, pCubeTexture);
     }
 

@@ -225,7 +225,7 @@ using Microsoft.Xna.Framework.Media;
         }
 
         /// <summary>
-        /// LoadContent will be called by GameFramework once per game and is the place to load
+        /// LoadContent will be called once per game and is the place to load
         /// all of your content.
         /// </summary>
         protected override void LoadContent()

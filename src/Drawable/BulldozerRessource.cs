@@ -20,12 +20,12 @@ namespace Flappy_Wreckers.Drawable
 
             m_drawManager = new BatchCubeDrawManage_InGame(ConstructCube(XNAGame.GameInst.editorData.Bulldozer), XNAGame.GameInst.cubeTexture);
 
-            Model ennBirdModel = XNAGame.GameInst.editorData.Bulldozer;
+            Model bulldozerModel = XNAGame.GameInst.editorData.Bulldozer;
 
-            float minx  = (ennBirdModel.minX-1)*scaling.X;
-            float miny  = (ennBirdModel.minY-1)*scaling.Y;
-            float maxX  = ennBirdModel.maxX*scaling.X;
-            float maxY  = ennBirdModel.maxY*scaling.Y;
+            float minx  = (bulldozerModel.minX-1)*scaling.X;
+            float miny  = (bulldozerModel.minY-1)*scaling.Y;
+            float maxX  = bulldozerModel.maxX*scaling.X;
+            float maxY  = bulldozerModel.maxY*scaling.Y;
             originColRect =  new RectangleF(minx , miny, maxX-minx,maxY - miny);
             originColRectFlipped = originColRect.OriginFlipX();
         }
@@ -42,7 +42,7 @@ namespace Flappy_Wreckers.Drawable
         private List<OptimizedCube> ConstructCube(Model model)
         {
             OptimizedModelMatrix optiMat = new OptimizedModelMatrix(model);
-            List<OptimizedCube> lst = optiMat.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, new Vector3(0,0,0));
+            List<OptimizedCube> lst = optiMat.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, new Vector3(0,0,0));
             return lst;
         }
 

@@ -12,7 +12,7 @@ namespace Flappy_Wreckers
         public bool m_isDead;
         private const int DEATH_COUNTDOWN = 45;
 
-        public int m_deathCountDown = 45;
+        public int m_deathCountDown = DEATH_COUNTDOWN;
         public bool m_isDying;
 
         public float yVelocity = 0;
@@ -45,7 +45,7 @@ namespace Flappy_Wreckers
             {
                 if (frameNum < 1000)
                 {
-                    m_currentPos.X += 0.35f / (float)(frameNum - 900);
+                    m_currentPos.X += 0.35f / (frameNum - 900);
                 }
             }
             else
