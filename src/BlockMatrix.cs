@@ -448,7 +448,7 @@ public class BlockMatrix
         {
             return -1;
         }
-        if (cid >= 4700)
+        if (cid >= modConst.IDXSPECIALOFFSET)
         {
             return cid; // déjà un ombrage
         }
@@ -786,16 +786,16 @@ public class BlockMatrix
                                 short newBottom = optMatrix[x, y, z, IDX_DRAW_BOTTOM];
 
                                 // teste si c'est un bloc de lave, on remplace ses faces par le CID 0.
-                                if (z < 12 && newFront % 100 == CID_LAVE && newFront < 4700) newFront = 0;
-                                if (z < 12 && newLeft % 100 == CID_LAVE && newLeft < 4700) newLeft = 0;
-                                if (z < 12 && newTop % 100 == CID_LAVE && newTop < 4700) newTop = 0;
-                                if (z < 12 && newRight % 100 == CID_LAVE && newRight < 4700) newRight = 0;
-                                if (z < 12 && newBottom % 100 == CID_LAVE && newBottom < 4700) newBottom = 0;
+                                if (z < 12 && newFront % 100 == CID_LAVE && newFront < modConst.IDXSPECIALOFFSET) newFront = 0;
+                                if (z < 12 && newLeft % 100 == CID_LAVE && newLeft < modConst.IDXSPECIALOFFSET) newLeft = 0;
+                                if (z < 12 && newTop % 100 == CID_LAVE && newTop < modConst.IDXSPECIALOFFSET) newTop = 0;
+                                if (z < 12 && newRight % 100 == CID_LAVE && newRight < modConst.IDXSPECIALOFFSET) newRight = 0;
+                                if (z < 12 && newBottom % 100 == CID_LAVE && newBottom < modConst.IDXSPECIALOFFSET) newBottom = 0;
 
                                 if (x < this.optMatrix.GetUpperBound(0) / 2)
                                 {
                                     newCubeList.Add(new OptimizedCube(
-                                                OptimizedCube.SETUP[0],
+                                                OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE],
                                                 sizePastille,
                                                 new Vector3(-x, y, z),
                                                 flipCID_X(newFront),
@@ -808,7 +808,7 @@ public class BlockMatrix
                                 else
                                 {
                                     newCubeList.Add(new OptimizedCube(
-                                                OptimizedCube.SETUP[0],
+                                                OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE],
                                                 sizePastille,
                                                 new Vector3(-x + (2 * this.optMatrix.GetUpperBound(0)), y, z),
                                                 flipCID_X(newFront),
@@ -868,16 +868,16 @@ public class BlockMatrix
                             short newBottom = this.optMatrix[x, y, z, IDX_DRAW_BOTTOM];
 
                             // teste si c'est un bloc de lave, on remplace ses faces par le CID 0.
-                            if (z < 12 && newFront % 100 == CID_LAVE && newFront < 4700) newFront = 0;
-                            if (z < 12 && newLeft % 100 == CID_LAVE && newLeft < 4700) newLeft = 0;
-                            if (z < 12 && newTop % 100 == CID_LAVE && newTop < 4700) newTop = 0;
-                            if (z < 12 && newRight % 100 == CID_LAVE && newRight < 4700) newRight = 0;
-                            if (z < 12 && newBottom % 100 == CID_LAVE && newBottom < 4700) newBottom = 0;
+                            if (z < 12 && newFront % 100 == CID_LAVE && newFront < modConst.IDXSPECIALOFFSET) newFront = 0;
+                            if (z < 12 && newLeft % 100 == CID_LAVE && newLeft < modConst.IDXSPECIALOFFSET) newLeft = 0;
+                            if (z < 12 && newTop % 100 == CID_LAVE && newTop < modConst.IDXSPECIALOFFSET) newTop = 0;
+                            if (z < 12 && newRight % 100 == CID_LAVE && newRight < modConst.IDXSPECIALOFFSET) newRight = 0;
+                            if (z < 12 && newBottom % 100 == CID_LAVE && newBottom < modConst.IDXSPECIALOFFSET) newBottom = 0;
                         
                             if (x < this.optMatrix.GetUpperBound(0) / 2)
                             {
                                 lst.Add(new OptimizedCube(
-                                                    OptimizedCube.SETUP[0],
+                                                    OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE],
                                                     sizePastille,
                                                     new Vector3(-x, y, z),
                                                     flipCID_X(newFront),
@@ -890,7 +890,7 @@ public class BlockMatrix
                             else
                             {
                                 lst.Add(new OptimizedCube(
-                                                   OptimizedCube.SETUP[0],
+                                                   OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE],
                                                    sizePastille,
                                                    new Vector3(-x + (2 * this.optMatrix.GetUpperBound(0)), y, z),
                                                    flipCID_X(newFront),
@@ -911,7 +911,7 @@ public class BlockMatrix
 
     public static short flipCID_X(short value)
     {
-        if (value < 0 || value >= 4700)
+        if (value < 0 || value >= modConst.IDXSPECIALOFFSET)
         {
             return value;
         }
@@ -922,12 +922,12 @@ public class BlockMatrix
 
     private int getTexXFromCubeID(short cubeID)
     {
-        return cubeID % OptimizedCube.SETUP[0].MASTER_TEX_WIDTH;
+        return cubeID % OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE].MASTER_TEX_WIDTH;
     }
 
     private int getTexYFromCubeID(short cubeID)
     {
-        return (cubeID - getTexXFromCubeID(cubeID)) / OptimizedCube.SETUP[0].MASTER_TEX_WIDTH;
+        return (cubeID - getTexXFromCubeID(cubeID)) / OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE].MASTER_TEX_WIDTH;
     }
 
 
@@ -937,7 +937,7 @@ public class BlockMatrix
     {
         if (cid >= 100)
         {
-            return (short)(cid - 100 + 4700);
+            return (short)(cid - 100 + modConst.IDXSPECIALOFFSET);
         }
         return cid;
     }
@@ -1177,11 +1177,11 @@ public class BlockMatrix
         return new OptimizedCube(OptimizedCube.SETUP[this.setupType],
             sizePastille,
             new Vector3(x, y, z),
-            optMatrix[x, y, z, 0],
-            optMatrix[x, y, z, 1],
-            optMatrix[x, y, z, 2],
-            optMatrix[x, y, z, 3],
-            optMatrix[x, y, z, 4]);
+            optMatrix[x, y, z, IDX_DRAW_FRONT],
+            optMatrix[x, y, z, IDX_DRAW_LEFT],
+            optMatrix[x, y, z, IDX_DRAW_TOP],
+            optMatrix[x, y, z, IDX_DRAW_RIGHT],
+            optMatrix[x, y, z, IDX_DRAW_BOTTOM]);
     }
 
     // cette methode recalcule opt plutot que de tout refaire
@@ -1247,7 +1247,7 @@ public class BlockMatrix
             && y >= 0 && y <= matrix.GetUpperBound(1)
             && z >= 0 && z <= matrix.GetUpperBound(2))
         {
-            bool wasEmpty = optMatrix[x, y, z, 5] == -1;
+            bool wasEmpty = optMatrix[x, y, z, IDX_GENERER] == -1;
 
             if (matrix[x, y, z].existe)
             {

@@ -882,7 +882,7 @@ using Microsoft.Xna.Framework.Input.Touch;
                                 }
                                 if (x < optMatrix.GetUpperBound(0) / 2)
                                 {
-                                    result.Add(new OptimizedCube32(OptimizedCube32.SETUP[0],
+                                    result.Add(new OptimizedCube32(OptimizedCube32.SETUP[OptimizedCube32.SETUPTYPE_GAMECUBE],
                                                         offsetCenter, new Vector3((float)(-x), (float)y, (float)(z)),
                                                         flipCID_X(fBackCID),
                                                         flipCID_X(rCID),
@@ -893,7 +893,7 @@ using Microsoft.Xna.Framework.Input.Touch;
                                 }
                                 else
                                 {
-                                    result.Add(new OptimizedCube32(OptimizedCube32.SETUP[0],
+                                    result.Add(new OptimizedCube32(OptimizedCube32.SETUP[OptimizedCube32.SETUPTYPE_GAMECUBE],
                                                         offsetCenter, new Vector3((float)(-x + (2 * optMatrix.GetUpperBound(0))), (float)y, (float)(z)),
                                                         flipCID_X(fBackCID),
                                                         flipCID_X(rCID),
@@ -928,12 +928,12 @@ using Microsoft.Xna.Framework.Input.Touch;
 
         private int getTexXFromCubeID(int cubeID)
         {
-            return cubeID % OptimizedCube.SETUP[0].MASTER_TEX_WIDTH;
+            return cubeID % OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE].MASTER_TEX_WIDTH;
         }
 
         private int getTexYFromCubeID(int cubeID)
         {
-            return (cubeID - getTexXFromCubeID(cubeID)) / OptimizedCube.SETUP[0].MASTER_TEX_WIDTH;
+            return (cubeID - getTexXFromCubeID(cubeID)) / OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE].MASTER_TEX_WIDTH;
         }
 
 

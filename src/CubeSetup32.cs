@@ -22,8 +22,8 @@ public class CUBE_SETUP32 {
 		this.SQUARE_PIXEL_HEIGHT = square_pixel_height;
 		this.MASTER_TEX_WIDTH = master_tex_width;
 		this.MASTER_TEX_HEIGHT = master_tex_height;
-		this.TEX_X_MULT = 1.0f / (float)MASTER_TEX_WIDTH;
-		this.TEX_Y_MULT = 1.0f / (float)MASTER_TEX_HEIGHT;
+		this.TEX_X_MULT = 1.0f / MASTER_TEX_WIDTH;
+		this.TEX_Y_MULT = 1.0f / MASTER_TEX_HEIGHT;
 		this.BORDER_WIDTH = 1.0f / (MASTER_TEX_WIDTH * (SQUARE_PIXEL_WIDTH + 2)); // 2 pixels (one in each direction) for empty space without pixel data
 		this.BORDER_HEIGHT = 1.0f / (MASTER_TEX_HEIGHT * (SQUARE_PIXEL_HEIGHT + 2)); // same about empty pixels
 
@@ -38,8 +38,8 @@ public class CUBE_SETUP32 {
 		this.SQUARE_PIXEL_HEIGHT = square_pixel_height;
 		this.MASTER_TEX_WIDTH = master_tex_width;
 		this.MASTER_TEX_HEIGHT = master_tex_height;
-		this.TEX_X_MULT = 1.0f / (float)MASTER_TEX_WIDTH;
-		this.TEX_Y_MULT = 1.0f / (float)MASTER_TEX_HEIGHT;
+		this.TEX_X_MULT = 1.0f / MASTER_TEX_WIDTH;
+		this.TEX_Y_MULT = 1.0f / MASTER_TEX_HEIGHT;
 		this.BORDER_WIDTH = 1.0f / (MASTER_TEX_WIDTH * (SQUARE_PIXEL_WIDTH + 2)); // 2 pixels (one in each direction) for empty space without pixel data
 		this.BORDER_HEIGHT = 1.0f / (MASTER_TEX_HEIGHT * (SQUARE_PIXEL_HEIGHT + 2)); // same about empty pixels
 

@@ -8,7 +8,7 @@ public class DBXReader_Model {
 
 	public DBXReader_Model(string pFolderPath) {
 		try{
-			using (BinaryReader br = new BinaryReader(File.OpenRead(pFolderPath + @"Models.dbx"))) {
+			using (BinaryReader br = new BinaryReader(File.OpenRead(pFolderPath + DBXWriter_Model.ModelFileName))) {
 				int version = br.ReadInt32();
 				int ModelCount = br.ReadInt32();
 
@@ -49,7 +49,7 @@ public class DBXReader_Model {
 		int band = cidBefore % 50;
 		short cidAfter;
 		if (band >= 27) {
-			cidAfter = (short)(band + 4700);
+			cidAfter = (short)(band + modConst.IDXSPECIALOFFSET);
 		} else {
 			cidAfter = (short)(band + block * 100);
 		}

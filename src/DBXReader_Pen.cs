@@ -11,7 +11,7 @@ public class DBXReader_Pen
     {
         try
         {
-            using FileStream fs = new FileStream(Path.Combine(pFolderPath, "Pens.dbx"), FileMode.Open, FileAccess.Read, FileShare.None, 20000000);
+            using FileStream fs = new FileStream(Path.Combine(pFolderPath, DBXWriter_Pen.penFileName), FileMode.Open, FileAccess.Read, FileShare.None, 20000000);
             BinaryReader binRd = new BinaryReader(fs);
             int numColumns = binRd.ReadInt32();
 
@@ -22,7 +22,7 @@ public class DBXReader_Pen
                 string name = binRd.ReadString();
                 int numPenBlock = binRd.ReadInt32();
 
-                List<Pen.PenBlockItem> penBlock1 = new List<Pen.PenBlockItem>();
+                List<Pen.PenBlockItem> penBlocks = new List<Pen.PenBlockItem>();
                 for (int j = 0; j < numPenBlock; j++)
                 {
                     int x = binRd.ReadInt32();
@@ -30,9 +30,9 @@ public class DBXReader_Pen
                     int z = binRd.ReadInt32();
                     short cubeID = binRd.ReadInt16();
 
-                    penBlock1.Add(new Pen.PenBlockItem(x, y, z, cubeID));
+                    penBlocks.Add(new Pen.PenBlockItem(x, y, z, cubeID));
                 }
-                pens.Add(new Pen(name,penBlock1,true));
+                pens.Add(new Pen(name,penBlocks,true));
                 
             }
             binRd.Close();

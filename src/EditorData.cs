@@ -13,7 +13,7 @@ public class EditorData
     public Model PowerUpModel_RL_Rocket;
     public Model EnnModel_Rocket;
     public Model EnnModel_RocketFast;
-    public Model EnnModel_LavalBall;
+    public Model EnnModel_LavaBall;
     public Model EnnModel_Scie;
     public Model EnnModel_Pic;
     public Model Enn_LanceRocket_Attache;
@@ -81,7 +81,7 @@ public class EditorData
 	        }
 	        if (Models[i].name == "EnnLavaBall")
 	        {
-		        EnnModel_LavalBall = Models[i];
+		        EnnModel_LavaBall = Models[i];
 	        }
 	        if (Models[i].name == "Enn_Scie")
 	        {
@@ -265,7 +265,7 @@ public class EditorData
 			OptimizedModelMatrix optMatrix = new OptimizedModelMatrix(modelsGasBar[i]);
 			optMatrix.CalculerOmbres();
 			Vector3 scaling = new Vector3(1f / 8f, 1f / 8f, 1f / 8f);
-			List<OptimizedCube> lstOptCubeTemp = optMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[0], scaling, new Vector3(0, 0, 0));
+			List<OptimizedCube> lstOptCubeTemp = optMatrix.GenererListeCubeOptimize(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GAMECUBE], scaling, new Vector3(0, 0, 0));
 			Managers[i] = new BatchCubeDrawManage_InGame(lstOptCubeTemp, texCube);
 		}
 

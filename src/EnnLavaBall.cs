@@ -185,7 +185,7 @@ public class EnnLavaBall
 
     private void ConstructCube()
     {
-        Model model = XNAGame.GameInst.editorData.EnnModel_LavalBall;
+        Model model = XNAGame.GameInst.editorData.EnnModel_LavaBall;
 
         OptimizedModelMatrix mm = new OptimizedModelMatrix(model);
         Vector3 scale = new Vector3(0.25f / 2, 0.25f / 2, 0.25f / 2);

@@ -98,7 +98,7 @@ public class OptimizedPenMatrix
                     {
                         scalePositionInPixel = new Vector3(i, j, k) + new Vector3(decalX, decalY, decalZ);
 
-                        lstOptimizedCubes.Add(new OptimizedCube(setup, localScaleHalfSize, new Vector3(scalePositionInPixel.X, scalePositionInPixel.Y, scalePositionInPixel.Z) * scaling + position,
+                        lstOptimizedCubes.Add(new OptimizedCube(setup, localScaleHalfSize, scalePositionInPixel * scaling + position,
                             OptimizedMatrix[i, j, k, IDX_DRAW_FRONT],
                             OptimizedMatrix[i, j, k, IDX_DRAW_LEFT],
                             OptimizedMatrix[i, j, k, IDX_DRAW_TOP],

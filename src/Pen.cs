@@ -31,27 +31,27 @@ using Microsoft.Xna.Framework;
             {
                 if (item.x < minX)
                 {
-                    minX = (int)item.x;
+                    minX = item.x;
                 }
                 if (item.y < minY)
                 {
-                    minY = (int)item.y;
+                    minY = item.y;
                 }
                 if (item.z < minZ)
                 {
-                    minZ = (int)item.z;
+                    minZ = item.z;
                 }
                 if (item.x > maxX)
                 {
-                    maxX = (int)item.x;
+                    maxX = item.x;
                 }
                 if (item.y > maxY)
                 {
-                    maxY = (int)item.y;
+                    maxY = item.y;
                 }
                 if (item.z > maxZ)
                 {
-                    maxZ = (int)item.z;
+                    maxZ = item.z;
                 }
             }
         }
@@ -77,7 +77,7 @@ using Microsoft.Xna.Framework;
                 tabCubeId[penBlockItem.x - minX, penBlockItem.y - minY, penBlockItem.z - minZ] = new CubeInfo(frontCID, leftCID, topCID, rightCID, bottomCID);
             }
 
-            BlockMatrix blockMatrix = new BlockMatrix(tabCubeId, false, 0, 0);
+            BlockMatrix blockMatrix = new BlockMatrix(tabCubeId, false, OptimizedCube.SETUPTYPE_GAMECUBE, BlockMatrix.FLAG_NORMAL);
             blockMatrix.setOffSet(-size.X / 2.0f, -size.Y / 2.0f, -size.Z / 2.0f);
           
             blockMatrix.refreshOmbrage(0, 0, 0, tabCubeId.GetUpperBound(0), tabCubeId.GetUpperBound(1), tabCubeId.GetUpperBound(2));
@@ -188,7 +188,7 @@ using Microsoft.Xna.Framework;
             List<PenBlockItem> lstWithNewCID = new List<PenBlockItem>();
             foreach (PenBlockItem item in this.PenBlockItems())
             {
-                lstWithNewCID.Add(new PenBlockItem(item.x, item.y, item.z, (short)cubeID));
+                lstWithNewCID.Add(new PenBlockItem(item.x, item.y, item.z, cubeID));
             }
 
             return new Pen(this.name, lstWithNewCID, false);
@@ -210,7 +210,7 @@ using Microsoft.Xna.Framework;
         {
             List<PenBlockItem> lst = new List<PenBlockItem>();
 
-            lst.Add(new PenBlockItem(0, 0, 0, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 0, 0, cubeID));
 
             return new Pen("cercle_1", lst, false);
         }
@@ -219,17 +219,17 @@ using Microsoft.Xna.Framework;
         {
             List<PenBlockItem> lst = new List<PenBlockItem>();
 
-            lst.Add(new PenBlockItem(0, 0, 0, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 0, 0, cubeID));
 
-            lst.Add(new PenBlockItem(1, 0, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(-1, 0, 0, (short)cubeID));
+            lst.Add(new PenBlockItem(1, 0, 0, cubeID));
+            lst.Add(new PenBlockItem(-1, 0, 0, cubeID));
 
-            lst.Add(new PenBlockItem(0, 1, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(0, -1, 0, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 1, 0, cubeID));
+            lst.Add(new PenBlockItem(0, -1, 0, cubeID));
 
 
-            lst.Add(new PenBlockItem(0, 0, 1, (short)cubeID));
-            lst.Add(new PenBlockItem(0, 0, -1, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 0, 1, cubeID));
+            lst.Add(new PenBlockItem(0, 0, -1, cubeID));
             
             return new Pen("cercle_3", lst, false);
         }
@@ -240,142 +240,142 @@ using Microsoft.Xna.Framework;
 
 
             //bas
-            lst.Add(new PenBlockItem(0, -2, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(1, -2, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(0, -2, 1, (short)cubeID));
-            lst.Add(new PenBlockItem(1, -2, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(0, -2, 0, cubeID));
+            lst.Add(new PenBlockItem(1, -2, 0, cubeID));
+            lst.Add(new PenBlockItem(0, -2, 1, cubeID));
+            lst.Add(new PenBlockItem(1, -2, 1, cubeID));
 
             //haut
-            lst.Add(new PenBlockItem(0, 3, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 3, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(0, 3, 1, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 3, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 3, 0, cubeID));
+            lst.Add(new PenBlockItem(1, 3, 0, cubeID));
+            lst.Add(new PenBlockItem(0, 3, 1, cubeID));
+            lst.Add(new PenBlockItem(1, 3, 1, cubeID));
 
 
             //milieu
 
             //#1 axe Y
-            lst.Add(new PenBlockItem(0, -1, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(1, -1, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(0, -1, 1, (short)cubeID));
-            lst.Add(new PenBlockItem(1, -1, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(0, -1, 0, cubeID));
+            lst.Add(new PenBlockItem(1, -1, 0, cubeID));
+            lst.Add(new PenBlockItem(0, -1, 1, cubeID));
+            lst.Add(new PenBlockItem(1, -1, 1, cubeID));
 
             //#2 axe Y
-            lst.Add(new PenBlockItem(-1, -1, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(-1, -1, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(-1, -1, 0, cubeID));
+            lst.Add(new PenBlockItem(-1, -1, 1, cubeID));
 
             //#3 axe Y
-            lst.Add(new PenBlockItem(2, -1, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(2, -1, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(2, -1, 0, cubeID));
+            lst.Add(new PenBlockItem(2, -1, 1, cubeID));
 
             //#4 axe Y
-            lst.Add(new PenBlockItem(0, -1, -1, (short)cubeID));
-            lst.Add(new PenBlockItem(1, -1, -1, (short)cubeID));
+            lst.Add(new PenBlockItem(0, -1, -1, cubeID));
+            lst.Add(new PenBlockItem(1, -1, -1, cubeID));
 
             //#5 axe Y
-            lst.Add(new PenBlockItem(0, -1, 2, (short)cubeID));
-            lst.Add(new PenBlockItem(1, -1, 2, (short)cubeID));
+            lst.Add(new PenBlockItem(0, -1, 2, cubeID));
+            lst.Add(new PenBlockItem(1, -1, 2, cubeID));
 
             //#6 axe Y
-            lst.Add(new PenBlockItem(0, 2, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 2, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(0, 2, 1, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 2, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 2, 0, cubeID));
+            lst.Add(new PenBlockItem(1, 2, 0, cubeID));
+            lst.Add(new PenBlockItem(0, 2, 1, cubeID));
+            lst.Add(new PenBlockItem(1, 2, 1, cubeID));
 
             //#7 axe Y
-            lst.Add(new PenBlockItem(-1, 2, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(-1, 2, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(-1, 2, 0, cubeID));
+            lst.Add(new PenBlockItem(-1, 2, 1, cubeID));
 
             //#8 axe Y
-            lst.Add(new PenBlockItem(2, 2, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(2, 2, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(2, 2, 0, cubeID));
+            lst.Add(new PenBlockItem(2, 2, 1, cubeID));
 
             //#9 axe Y
-            lst.Add(new PenBlockItem(0, 2, -1, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 2, -1, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 2, -1, cubeID));
+            lst.Add(new PenBlockItem(1, 2, -1, cubeID));
 
             //#10 axe Y
-            lst.Add(new PenBlockItem(0, 2, 2, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 2, 2, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 2, 2, cubeID));
+            lst.Add(new PenBlockItem(1, 2, 2, cubeID));
 
             //#1 axe Z
-            lst.Add(new PenBlockItem(0, 0, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 0, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(0, 0, 1, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 0, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 0, 0, cubeID));
+            lst.Add(new PenBlockItem(1, 0, 0, cubeID));
+            lst.Add(new PenBlockItem(0, 0, 1, cubeID));
+            lst.Add(new PenBlockItem(1, 0, 1, cubeID));
 
             //#2 axe Z
-            lst.Add(new PenBlockItem(-1, 0, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(-1, 0, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(-1, 0, 0, cubeID));
+            lst.Add(new PenBlockItem(-1, 0, 1, cubeID));
 
             //#3 axe Z
-            lst.Add(new PenBlockItem(2, 0, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(2, 0, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(2, 0, 0, cubeID));
+            lst.Add(new PenBlockItem(2, 0, 1, cubeID));
 
             //#4 axe Z
-            lst.Add(new PenBlockItem(0, 0, -1, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 0, -1, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 0, -1, cubeID));
+            lst.Add(new PenBlockItem(1, 0, -1, cubeID));
 
             //#5 axe Z
-            lst.Add(new PenBlockItem(0, 0, 2, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 0, 2, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 0, 2, cubeID));
+            lst.Add(new PenBlockItem(1, 0, 2, cubeID));
 
             //#6 axe Z
-            lst.Add(new PenBlockItem(0, 0, -2, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 0, -2, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 0, -2, cubeID));
+            lst.Add(new PenBlockItem(1, 0, -2, cubeID));
 
             //#7 axe Z
-            lst.Add(new PenBlockItem(0, 0, 3, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 0, 3, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 0, 3, cubeID));
+            lst.Add(new PenBlockItem(1, 0, 3, cubeID));
 
             //#8 axe Z
-            lst.Add(new PenBlockItem(-2, 0, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(3, 0, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(-2, 0, 1, (short)cubeID));
-            lst.Add(new PenBlockItem(3, 0, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(-2, 0, 0, cubeID));
+            lst.Add(new PenBlockItem(3, 0, 0, cubeID));
+            lst.Add(new PenBlockItem(-2, 0, 1, cubeID));
+            lst.Add(new PenBlockItem(3, 0, 1, cubeID));
 
             //#9 axe Z
-            lst.Add(new PenBlockItem(-1, 0, -1, (short)cubeID));
-            lst.Add(new PenBlockItem(-1, 0, 2, (short)cubeID));
+            lst.Add(new PenBlockItem(-1, 0, -1, cubeID));
+            lst.Add(new PenBlockItem(-1, 0, 2, cubeID));
 
             //#10 axe Z
-            lst.Add(new PenBlockItem(2, 0, -1, (short)cubeID));
-            lst.Add(new PenBlockItem(2, 0, 2, (short)cubeID));
+            lst.Add(new PenBlockItem(2, 0, -1, cubeID));
+            lst.Add(new PenBlockItem(2, 0, 2, cubeID));
 
             //couche Y=1
-            lst.Add(new PenBlockItem(0, 1, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 1, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(0, 1, 1, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 1, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 1, 0, cubeID));
+            lst.Add(new PenBlockItem(1, 1, 0, cubeID));
+            lst.Add(new PenBlockItem(0, 1, 1, cubeID));
+            lst.Add(new PenBlockItem(1, 1, 1, cubeID));
 
-            lst.Add(new PenBlockItem(-1, 1, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(-1, 1, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(-1, 1, 0, cubeID));
+            lst.Add(new PenBlockItem(-1, 1, 1, cubeID));
 
-            lst.Add(new PenBlockItem(2, 1, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(2, 1, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(2, 1, 0, cubeID));
+            lst.Add(new PenBlockItem(2, 1, 1, cubeID));
 
-            lst.Add(new PenBlockItem(0, 1, -1, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 1, -1, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 1, -1, cubeID));
+            lst.Add(new PenBlockItem(1, 1, -1, cubeID));
 
-            lst.Add(new PenBlockItem(0, 1, 2, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 1, 2, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 1, 2, cubeID));
+            lst.Add(new PenBlockItem(1, 1, 2, cubeID));
 
-            lst.Add(new PenBlockItem(0, 1, -2, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 1, -2, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 1, -2, cubeID));
+            lst.Add(new PenBlockItem(1, 1, -2, cubeID));
 
-            lst.Add(new PenBlockItem(0, 1, 3, (short)cubeID));
-            lst.Add(new PenBlockItem(1, 1, 3, (short)cubeID));
+            lst.Add(new PenBlockItem(0, 1, 3, cubeID));
+            lst.Add(new PenBlockItem(1, 1, 3, cubeID));
 
-            lst.Add(new PenBlockItem(-2, 1, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(3, 1, 0, (short)cubeID));
-            lst.Add(new PenBlockItem(-2, 1, 1, (short)cubeID));
-            lst.Add(new PenBlockItem(3, 1, 1, (short)cubeID));
+            lst.Add(new PenBlockItem(-2, 1, 0, cubeID));
+            lst.Add(new PenBlockItem(3, 1, 0, cubeID));
+            lst.Add(new PenBlockItem(-2, 1, 1, cubeID));
+            lst.Add(new PenBlockItem(3, 1, 1, cubeID));
 
-            lst.Add(new PenBlockItem(-1, 1, -1, (short)cubeID));
-            lst.Add(new PenBlockItem(-1, 1, 2, (short)cubeID));
+            lst.Add(new PenBlockItem(-1, 1, -1, cubeID));
+            lst.Add(new PenBlockItem(-1, 1, 2, cubeID));
 
-            lst.Add(new PenBlockItem(2, 1, -1, (short)cubeID));
-            lst.Add(new PenBlockItem(2, 1, 2, (short)cubeID));
+            lst.Add(new PenBlockItem(2, 1, -1, cubeID));
+            lst.Add(new PenBlockItem(2, 1, 2, cubeID));
             
             return new Pen("cercle_6", lst, false);
         }
@@ -411,7 +411,7 @@ using Microsoft.Xna.Framework;
                     {
                         if (mat[i, j, k])
                         {
-                            lst.Add(new PenBlockItem(i-decalX,j-decalY,k-decalZ,(short)cubeID));
+                            lst.Add(new PenBlockItem(i-decalX,j-decalY,k-decalZ,cubeID));
                         }
                     
                     }
@@ -450,7 +450,7 @@ using Microsoft.Xna.Framework;
                     {
                         if (mat[i, j, k])
                         {
-                            lst.Add(new PenBlockItem(i - decalX, j - decalY, k - decalZ, (short)cubeID));
+                            lst.Add(new PenBlockItem(i - decalX, j - decalY, k - decalZ, cubeID));
                         }
                     }
                 }

@@ -10,10 +10,10 @@ namespace Flappy_Wreckers.Drawable
            
         public short convertCID(short cidBefore)
         {
-            int themeOffset = (int)((cidBefore - cidBefore % 50) / 50);
+            int themeOffset = (cidBefore - cidBefore % 50) / 50;
             int effectNum = cidBefore % 50;
             short cidAfter;
-            if (effectNum >= 27) { cidAfter = (short)(effectNum + 50 * 94);}
+            if (effectNum >= 27) { cidAfter = (short)(effectNum + modConst.IDXSPECIALOFFSET);}
             else {cidAfter = (short)(effectNum + themeOffset * 100); }
 
             return cidAfter;
@@ -44,11 +44,11 @@ namespace Flappy_Wreckers.Drawable
                             blockMatrix[x, y, z].bottomCID = binR.ReadInt16();
 
 
-                            if (blockMatrix[x, y, z].frontCID > 4800) { blockMatrix[x, y, z].frontCID = (short)(4700 + (blockMatrix[x, y, z].frontCID % 100)); }
-                            if (blockMatrix[x, y, z].leftCID > 4800) { blockMatrix[x, y, z].leftCID = (short)(4700 + (blockMatrix[x, y, z].leftCID % 100)); }
-                            if (blockMatrix[x, y, z].topCID > 4800) { blockMatrix[x, y, z].topCID = (short)(4700 + (blockMatrix[x, y, z].topCID % 100)); }
-                            if (blockMatrix[x, y, z].rightCID > 4800) { blockMatrix[x, y, z].rightCID = (short)(4700 + (blockMatrix[x, y, z].rightCID % 100)); }
-                            if (blockMatrix[x, y, z].bottomCID > 4800) { blockMatrix[x, y, z].bottomCID = (short)(4700 + (blockMatrix[x, y, z].bottomCID % 100)); }
+                            if (blockMatrix[x, y, z].frontCID > 4800) { blockMatrix[x, y, z].frontCID = (short)(modConst.IDXSPECIALOFFSET + (blockMatrix[x, y, z].frontCID % 100)); }
+                            if (blockMatrix[x, y, z].leftCID > 4800) { blockMatrix[x, y, z].leftCID = (short)(modConst.IDXSPECIALOFFSET + (blockMatrix[x, y, z].leftCID % 100)); }
+                            if (blockMatrix[x, y, z].topCID > 4800) { blockMatrix[x, y, z].topCID = (short)(modConst.IDXSPECIALOFFSET + (blockMatrix[x, y, z].topCID % 100)); }
+                            if (blockMatrix[x, y, z].rightCID > 4800) { blockMatrix[x, y, z].rightCID = (short)(modConst.IDXSPECIALOFFSET + (blockMatrix[x, y, z].rightCID % 100)); }
+                            if (blockMatrix[x, y, z].bottomCID > 4800) { blockMatrix[x, y, z].bottomCID = (short)(modConst.IDXSPECIALOFFSET + (blockMatrix[x, y, z].bottomCID % 100)); }
                         }
                     }
                 }
