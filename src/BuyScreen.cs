@@ -21,7 +21,7 @@ public class BuyScreen : MenuScreen
         menuEntryRet.Selected += new System.EventHandler<PlayerIndexEventArgs>(retMenuEntrySelected);
         MenuEntries.Add(menuEntryRet);
 
-        if (XNAGame.GameInst.CurrentGameLevel.m_hero.HeroType == 2)
+        if (XNAGame.GameInst.CurrentGameLevel.m_hero.HeroType == HeroManager.HEROTYPE_BULLDOZER)
             XNAGame.GameInst.AudioManager.StopMusic();
         try
         {
@@ -95,7 +95,7 @@ public class BuyScreen : MenuScreen
 
         XNAGame.GameInst.spriteBatch.Begin();
 
-        if (XNAGame.GameInst.CurrentGameLevel.m_hero.HeroType == 2)
+        if (XNAGame.GameInst.CurrentGameLevel.m_hero.HeroType == HeroManager.HEROTYPE_BULLDOZER)
             XNAGame.GameInst.spriteBatch.Draw(XNAGame.GameInst.texMenuTrialOverBulldozer, new Rectangle(0, 0, 1280, 720), new Color((int)TransitionAlpha, (int)TransitionAlpha, (int)TransitionAlpha, (int)TransitionAlpha));
         else
             XNAGame.GameInst.spriteBatch.Draw(XNAGame.GameInst.texMenuTrialOverBird, new Rectangle(0, 0, 1280, 720), new Color((int)TransitionAlpha, (int)TransitionAlpha, (int)TransitionAlpha, (int)TransitionAlpha));

@@ -9,7 +9,7 @@ using Microsoft.Xna.Framework.Input.Touch;
 
 public class EndOfGameScreen : MenuScreen {
 	ContentManager cm;
-	Texture2D texCredits;
+	Texture2D texEndOfGame;
 	public EndOfGameScreen() : base("") {
 		DoTransition = false;
 		LoadTexes();
@@ -23,8 +23,8 @@ public class EndOfGameScreen : MenuScreen {
 			cm.Unload();
 			cm.Dispose();
 		}
-		cm = new ContentManager(XNAGame.GameInst.Services, "CC");
-		texCredits = cm.Load<Texture2D>("m//menuEndOfGameEN");
+		cm = new ContentManager(XNAGame.GameInst.Services, XNAGame.CONTENTNAME);
+		texEndOfGame = cm.Load<Texture2D>("m//menuEndOfGameEN");
 	}
 	public override void HandleInput(InputState input) {
 		base.HandleInput(input);
@@ -43,7 +43,7 @@ public class EndOfGameScreen : MenuScreen {
 	public override void Draw(GameTime gameTime) {
 		XNAGame.GameInst.GraphicsDevice.Clear(Color.Black);
 		XNAGame.GameInst.spriteBatch.Begin();
-		XNAGame.GameInst.spriteBatch.Draw(texCredits, new Rectangle(0, 0, 1280, 720), Color.White);
+		XNAGame.GameInst.spriteBatch.Draw(texEndOfGame, new Rectangle(0, 0, 1280, 720), Color.White);
 		XNAGame.GameInst.spriteBatch.End();
 	}
 }

@@ -44,7 +44,7 @@ class GalleryModeLockedScreen : MenuScreen
         DoTransition = false;
 
         MenuEntry menuEntryYes = new MenuEntry(m_texMenu, null);
-        menuEntryYes.m_height = (int)75;
+        menuEntryYes.m_height = 75;
         menuEntryYes.Selected += new System.EventHandler<PlayerIndexEventArgs>(yesMenuEntrySelected);
         MenuEntries.Add(menuEntryYes);
     }

@@ -55,7 +55,7 @@ class GalleryScreen : GameScreen
         TransitionOnTime = TimeSpan.FromSeconds(1.5);
         TransitionOffTime = TimeSpan.FromSeconds(0.5);
 
-        blockMatrix = new BlockMatrix(this.genererCubeInfoContour(), false,0,3);
+        blockMatrix = new BlockMatrix(this.genererCubeInfoContour(), false, OptimizedCube.SETUPTYPE_GAMECUBE, BlockMatrix.FLAG_GALLERY);
         lst.AddRange(blockMatrix.lst);
 
         depthBufferState = new DepthStencilState();
@@ -102,7 +102,7 @@ class GalleryScreen : GameScreen
         List<OptimizedCube> lst = new List<OptimizedCube>();
 
         //                                             dim 0 =indice ,1=rouge,2 orange, 3 jaune, 4 gris? ,5 destruction
-        lst.Add(new OptimizedCube(OptimizedCube.SETUP[1], new Vector3(75, 100, 50), new Vector3(-25, 0, 53)));
+        lst.Add(new OptimizedCube(OptimizedCube.SETUP[OptimizedCube.SETUPTYPE_GIRL], new Vector3(75, 100, 50), new Vector3(-25, 0, 53)));
 
         return lst;
     }
@@ -111,8 +111,8 @@ class GalleryScreen : GameScreen
     public override void LoadContent()
     {
         //Base
-        if (content == null) content = new ContentManager(ScreenManager.Game.Services, "CC");
-        m_cmGirl = new ContentManager(ScreenManager.Game.Services, "CC");
+        if (content == null) content = new ContentManager(ScreenManager.Game.Services, XNAGame.CONTENTNAME);
+        m_cmGirl = new ContentManager(ScreenManager.Game.Services, XNAGame.CONTENTNAME);
 
         //Dessins
         gameFont = content.Load<SpriteFont>("gamefont");
@@ -121,7 +121,7 @@ class GalleryScreen : GameScreen
         //Donnée de cube
         spriteBatch = new SpriteBatch(XNAGame.GameInst.GraphicsDevice);
         cubeTexture = content.Load<Texture2D>("cubes");
-        aspectRatio = (float)XNAGame.GameInst.GraphicsDevice.Viewport.AspectRatio;
+        aspectRatio = XNAGame.GameInst.GraphicsDevice.Viewport.AspectRatio;
         cubeEffect = new BasicEffect(XNAGame.GameInst.GraphicsDevice);
 
 

@@ -30,7 +30,7 @@ public class LoadingCompleteScreen : MenuScreen
             cm.Dispose();
         }
         cm = new ContentManager(
-            XNAGame.GameInst.Services, "CC");
+            XNAGame.GameInst.Services, XNAGame.CONTENTNAME);
 
         tex = cm.Load<Texture2D>("m//menuLoadingCompleteENSteam");
     }

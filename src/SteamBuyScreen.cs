@@ -30,7 +30,7 @@ public class SteamBuyScreen : MenuScreen
             cm.Dispose();
         }
         cm = new ContentManager(
-            XNAGame.GameInst.Services, "CC");
+            XNAGame.GameInst.Services, XNAGame.CONTENTNAME);
 
         texBuy = cm.Load<Texture2D>("m//menuBuyENSteam");
     }

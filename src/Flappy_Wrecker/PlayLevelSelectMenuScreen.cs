@@ -73,7 +73,7 @@ namespace Flappy_Wrecker
         }
         public void LoadTexes()
         {
-            cm = new ContentManager(XNAGame.GameInst.Services, "CC");
+            cm = new ContentManager(XNAGame.GameInst.Services, XNAGame.CONTENTNAME);
             texBack = cm.Load<Texture2D>("m//menuLevelSelectBack");
             texSelecteurEnabled = cm.Load<Texture2D>("m//menuLevelSelecteurEnabled");
             texSelecteurDisabled = cm.Load<Texture2D>("m//menuLevelSelecteurDisabled");

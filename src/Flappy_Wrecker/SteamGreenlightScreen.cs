@@ -15,7 +15,7 @@ namespace Flappy_Wrecker
     public class SteamGreenlightScreen : MenuScreen
     {
         ContentManager cm;
-        Texture2D texCredits;
+        Texture2D texGreenlight;
 
         private MainMenuScreen mainMenu;
 
@@ -41,9 +41,9 @@ namespace Flappy_Wrecker
                 cm.Dispose();
             }
 
-            cm = new ContentManager(XNAGame.GameInst.Services, "CC");
+            cm = new ContentManager(XNAGame.GameInst.Services, XNAGame.CONTENTNAME);
 
-            texCredits = cm.Load<Texture2D>("m//menuSteamGreenlightEN");
+            texGreenlight = cm.Load<Texture2D>("m//menuSteamGreenlightEN");
 
             mainMenu.LoadBackTex();
 
@@ -89,7 +89,7 @@ namespace Flappy_Wrecker
             XNAGame.GameInst.GraphicsDevice.Clear(Color.Black);
 
             XNAGame.GameInst.spriteBatch.Begin();
-            XNAGame.GameInst.spriteBatch.Draw(texCredits,
+            XNAGame.GameInst.spriteBatch.Draw(texGreenlight,
                         new Rectangle(0, 0, 1280, 720)
                         , Color.White);
 

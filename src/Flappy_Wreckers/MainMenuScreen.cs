@@ -123,7 +123,7 @@ public class MainMenuScreen : MenuScreen{
         Texture2D creditsItem = null;
         Texture2D quitGameItem = null;
 
-        cm = new ContentManager(XNAGame.GameInst.Services, "CC");
+        cm = new ContentManager(XNAGame.GameInst.Services, XNAGame.CONTENTNAME);
         DoTransition = false;
 
         LoadBackTex();
@@ -178,7 +178,7 @@ public class MainMenuScreen : MenuScreen{
             cmBack.Unload();
             cmBack.Dispose();
         }
-        cmBack = new ContentManager(XNAGame.GameInst.Services, "CC");
+        cmBack = new ContentManager(XNAGame.GameInst.Services, XNAGame.CONTENTNAME);
         texMenu = cmBack.Load<Texture2D>("m//menuPrincipal");
     }
 
@@ -211,7 +211,7 @@ public class MainMenuScreen : MenuScreen{
 
     void recommendMenuEntrySelected(object sender, PlayerIndexEventArgs e)
     {
-        ContentManager cm = new ContentManager(XNAGame.GameInst.Services, "CC");
+        ContentManager cm = new ContentManager(XNAGame.GameInst.Services, XNAGame.CONTENTNAME);
         Texture2D texFrontMenu = null;
         String frontText = "";
 

@@ -38,7 +38,7 @@ namespace GameStateManagement
         public override void LoadContent()
         {
             if (content == null)
-              content = new ContentManager(ScreenManager.Game.Services, "CC");
+              content = new ContentManager(ScreenManager.Game.Services, XNAGame.CONTENTNAME);
 
             backgroundTexture = content.Load<Texture2D>(@"m//menuPressStartEN");
         }

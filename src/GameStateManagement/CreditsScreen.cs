@@ -25,7 +25,7 @@ namespace GameStateManagement
         private void LoadTexes()
         {
             if (cm != null) { cm.Unload(); cm.Dispose(); }
-            cm = new ContentManager(XNAGame.GameInst.Services, "CC");
+            cm = new ContentManager(XNAGame.GameInst.Services, XNAGame.CONTENTNAME);
             texCredits = cm.Load<Texture2D>(@"m//menuCreditsBackEN");
             mainMenu.LoadBackTex();
         }
