@@ -73,6 +73,7 @@ namespace Flappy_Wrecker
         }
         public void LoadTexes()
         {
+            if (cm != null) { cm.Unload(); cm.Dispose(); }
             cm = new ContentManager(XNAGame.GameInst.Services, XNAGame.CONTENTNAME);
             texBack = cm.Load<Texture2D>("m//menuLevelSelectBack");
             texSelecteurEnabled = cm.Load<Texture2D>("m//menuLevelSelecteurEnabled");
